@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using Zennotia.Tests.Helpers;
 using Zennotia.UnitMonitor;
 
 namespace Zennotia.Tests.Devices
@@ -9,17 +10,6 @@ namespace Zennotia.Tests.Devices
     [Collection("units")]
     public class UnitDetectorTests
     {
-        /// <summary>Pumps the form's messages (and so the detector's timer) until done or 10 s.</summary>
-        public static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 200 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
-            Assert.True(done());
-        }
-
         [Fact]
         public void ReportsAUnitPluggedInAndUnpluggedAndOneAlreadyThere()
         {
@@ -32,7 +22,7 @@ namespace Zennotia.Tests.Devices
                 detector.DeviceRemoved += (s, e) => removed = true;
 
                 StandInUnit unit = new StandInUnit("VM585");
-                WaitFor(() => attached != null);
+                Ui.WaitFor(() => attached != null);
                 Assert.Equal(unit.Port, attached);
                 Assert.Equal(unit.Port, detector.Comport);
 
@@ -43,7 +33,7 @@ namespace Zennotia.Tests.Devices
                 Assert.Equal(unit.Port, found);
 
                 unit.Dispose();
-                WaitFor(() => removed);
+                Ui.WaitFor(() => removed);
                 Assert.Equal("", detector.Comport);
             }
         }

@@ -1,4 +1,4 @@
-namespace Zennotia.VM585
+namespace Zennotia.WelbeNo
 {
     partial class SplashUpload
     {

@@ -7,11 +7,11 @@ using Zennotia.MMSInterop;
 using Zennotia.MyLocator;
 using Zennotia.WelbeNo;
 
-namespace Zennotia.VM585
+namespace Zennotia.WelbeNo
 {
     public class frmSplashUpload : Form
     {
-        private LANTEBEXCommandVM585 lantebex;
+        private LantebexInterface lantebex;
 
         public frmSplashUpload()
         {
@@ -25,7 +25,7 @@ namespace Zennotia.VM585
             textBoxSpFile.Text = Properties.Settings.Default.SplashFileName;
         }
 
-        public void Setup(LANTEBEXCommandVM585 lantebex)
+        public void Setup(LantebexInterface lantebex)
         {
             this.lantebex = lantebex;
 
@@ -98,7 +98,7 @@ namespace Zennotia.VM585
             this.textBoxSpFile = new System.Windows.Forms.TextBox();
             this.ofdSplash = new System.Windows.Forms.OpenFileDialog();
             this.label1 = new System.Windows.Forms.Label();
-            this.ctrlSplashUpload = new Zennotia.VM585.SplashUpload();
+            this.ctrlSplashUpload = new Zennotia.WelbeNo.SplashUpload();
             this.SuspendLayout();
             // 
             // buttonSpBrowse

@@ -10,13 +10,13 @@ using Zennotia.Common;
 using Zennotia.MMSInterop;
 using Zennotia.WelbeNo;
 
-namespace Zennotia.VM585
+namespace Zennotia.WelbeNo
 {
     public partial class SplashUpload : UserControl
     {
         public ParentCallback callBack;
  
-        LANTEBEXCommandVM585 lantebex;
+        LantebexInterface lantebex;
         private string splashFile;
         private string splashTempFile = "";
 
@@ -29,7 +29,7 @@ namespace Zennotia.VM585
             InitializeComponent();
         }
 
-        public void Setup(LANTEBEXCommandVM585 lantebex, string splashFile)
+        public void Setup(LantebexInterface lantebex, string splashFile)
         {            
             // The converted bitmap is written here, and this path is what gets size-checked and
             // uploaded.
