@@ -202,7 +202,7 @@ namespace Zennotia.VM880
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com880;
-                    if (MtCon.Open() == ConnectionError.OK)
+                    if (MtCon.Open() == ConnectionError.NoError)
                     {
                         lantebex = MtCon.CreateCommand();
                         string s2 = "VM-880";

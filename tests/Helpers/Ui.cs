@@ -28,6 +28,12 @@ namespace Zennotia.Tests.Helpers
             return (T)root.Controls.Find(name, true).Single();
         }
 
+        /// <summary>Gives the program a fresh, empty application-data folder.</summary>
+        public static void FreshAppData()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+        }
+
         public static void Click(Control root, string name)
         {
             Button button = Find<Button>(root, name);
@@ -37,12 +43,15 @@ namespace Zennotia.Tests.Helpers
     }
 
     /// <summary>
-    /// Answers every message box shown while it lives (on any thread), keeping their texts.
+    /// Answers every message box shown while it lives (on any thread), keeping their texts, and
+    /// hands any other modal dialog once to OtherDialog.
     /// </summary>
     public sealed class MessageBoxes : IDisposable
     {
         public readonly List<string> Texts = new List<string>();
         public DialogResult Answer;
+        public Action<Form> OtherDialog;
+        private readonly HashSet<Form> handled = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
 
         public MessageBoxes(DialogResult answer = DialogResult.Yes)
@@ -54,6 +63,10 @@ namespace Zennotia.Tests.Helpers
                 {
                     lock (Texts) Texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
                     box.DialogResult = Answer;
+                }
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.GetType().Name != "MessageBoxForm").ToArray())
+                {
+                    if (OtherDialog != null && handled.Add(dialog)) OtherDialog(dialog);
                 }
             };
             timer.Start();
