@@ -221,7 +221,7 @@ namespace Zennotia.VM510
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com510;
-                    if (MtCon.Open() == ConnectionError.Ok)
+                    if (MtCon.Open() == ConnectionError.NoError)
                     {
                         lantebex = MtCon.CreateCommandVM510();
                     }

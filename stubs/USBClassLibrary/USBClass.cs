@@ -90,6 +90,19 @@ namespace USBClassLibrary
 
         private static string FindPort(string device)
         {
+            try
+            {
+                return FindPortIn(device);
+            }
+            catch (IOException)
+            {
+                // Mono keeps a key it has opened; once its folder is deleted, reading it fails.
+                return null;
+            }
+        }
+
+        private static string FindPortIn(string device)
+        {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(UsbKey + "\\" + device))
             {
                 if (key == null) return null;

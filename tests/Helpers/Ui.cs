@@ -34,6 +34,13 @@ namespace Zennotia.Tests.Helpers
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")));
         }
 
+        /// <summary>Types a path into an open-file dialog and presses Open.</summary>
+        public static void ChooseFile(Form dialog, string path)
+        {
+            dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+        }
+
         public static void Click(Control root, string name)
         {
             Button button = Find<Button>(root, name);
