@@ -40,7 +40,10 @@ namespace Zennotia.Tests.Devices
         {
             using (StandInUnit unit = new StandInUnit("VM510"))
             {
-                SerialLANTEBEXConnection connection = Open(unit);
+                // The port is looked up in the registry, as the programs find it.
+                SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection();
+                connection.SerialDevice = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\Vid_1e84&Pid_0116\znvm510\Device Parameters").GetValue("PortName");
+                Assert.Equal(ConnectionError.NoError, connection.Open());
                 LANTEBEXCommandVM510 vm510 = connection.CreateCommandVM510();
                 Assert.Equal("VM-510RX", vm510.GetDeviceName());
                 Assert.Equal(11400u, vm510.GetSoftwareRev());

@@ -23,6 +23,20 @@ namespace Zennotia.Tests.Helpers
             Assert.True(done());
         }
 
+        /// <summary>Starts a program's main form as its Main does, without the mutex.</summary>
+        public static T Start<T>() where T : Form, new()
+        {
+            Zennotia.WelbeNo.VMxxxDef.SetAppRev(typeof(T).Assembly.GetName().Version);
+            T form = new T();
+            form.Show();
+            return form;
+        }
+
+        public static string Text(Control root, string name)
+        {
+            return Find<Control>(root, name).Text;
+        }
+
         public static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();

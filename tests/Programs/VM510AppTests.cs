@@ -13,34 +13,25 @@ namespace Zennotia.Tests.Programs
 {
     public class VM510AppTests
     {
-        private static frmAppMain Start()
-        {
-            VMxxxDef.SetAppRev(typeof(frmAppMain).Assembly.GetName().Version);
-            frmAppMain form = new frmAppMain();
-            form.Show();
-            return form;
-        }
-
-        private static string Text(Control form, string name) { return Ui.Find<Control>(form, name).Text; }
 
         [Fact]
         public void StartsChecksTheServerAndShowsAPluggedUnitByItsHardwareRevision()
         {
             Ui.FreshAppData();
             using (new UpdateServer())
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             {
                 Assert.Equal("VM510App (v1.0.0.0) - VM-510 Receiver Utility", form.Text);
                 Ui.WaitFor(() => Ui.Find<Button>(form, "buttonLiveUpdate").Enabled);
-                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.1500) is available.", Text(form, "labelServerStatus"));
+                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.1500) is available.", Ui.Text(form, "labelServerStatus"));
                 Assert.False(Ui.Find<Control>(form, "ctrlVM510UserSettings").Enabled);
 
                 using (StandInUnit unit = new StandInUnit("VM510"))
-                    Ui.WaitFor(() => Text(form, "labelHW") == "VM-510FFL+ at " + unit.Port);
-                Ui.WaitFor(() => Text(form, "labelHW") == "Please connect a locator.");
+                    Ui.WaitFor(() => Ui.Text(form, "labelHW") == "VM-510FFL+ at " + unit.Port);
+                Ui.WaitFor(() => Ui.Text(form, "labelHW") == "Please connect a locator.");
                 Assert.False(Ui.Find<Control>(form, "ctrlVM510UserSettings").Enabled);
                 using (StandInUnit unit = new StandInUnit("VM510", "11000"))
-                    Ui.WaitFor(() => Text(form, "labelHW") == "VM-510FFL at " + unit.Port);
+                    Ui.WaitFor(() => Ui.Text(form, "labelHW") == "VM-510FFL at " + unit.Port);
             }
         }
 
@@ -49,7 +40,7 @@ namespace Zennotia.Tests.Programs
         {
             Ui.FreshAppData();
             using (StandInUnit other = new StandInUnit("VM710"))
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
                 string key = @"SYSTEM\CurrentControlSet\Enum\USB\Vid_1e84&Pid_0116";
@@ -57,7 +48,7 @@ namespace Zennotia.Tests.Programs
                 try
                 {
                     Ui.WaitFor(() => boxes.Texts.Contains("It is not a VM-510 system!"));
-                    Assert.Equal("Please connect a locator.", Text(form, "labelHW"));
+                    Assert.Equal("Please connect a locator.", Ui.Text(form, "labelHW"));
                 }
                 finally
                 {
@@ -71,14 +62,13 @@ namespace Zennotia.Tests.Programs
         {
             Ui.FreshAppData();
             using (StandInUnit unit = new StandInUnit("VM510"))
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                File.Copy(Path.Combine(LiveUpdateTests.Published, "VM510RX_1.1500.bin"), VMxxxDef.AppDataDir + "VM510RX_1.1500.bin");
-                File.Copy(Path.Combine(LiveUpdateTests.Published, "VM510RX_1.1500.bin.sig"), VMxxxDef.AppDataDir + "VM510RX_1.1500.bin.sig");
-                Ui.WaitFor(() => Text(form, "labelUnitRev") == "v1.1400");
+                LiveUpdateTests.Publish("VM510RX_1.1500.bin", VMxxxDef.AppDataDir);
+                Ui.WaitFor(() => Ui.Text(form, "labelUnitRev") == "v1.1400");
                 typeof(frmAppMain).GetMethod("CheckFirmware", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
-                Assert.Equal("A newer version is available.", Text(form, "labelFwStatus"));
+                Assert.Equal("A newer version is available.", Ui.Text(form, "labelFwStatus"));
 
                 VMxxxDef.maxFirmwareSize = 4000;
                 Ui.Click(form, "buttonFwUpdate");
@@ -96,16 +86,16 @@ namespace Zennotia.Tests.Programs
             Ui.FreshAppData();
             string picture = SplashTests.Picture();
             using (StandInUnit unit = new StandInUnit("VM510"))
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
                 Ui.WaitFor(() => Ui.Find<Control>(form, "ctrlVM510UserSettings").Enabled);
                 Assert.False(Ui.Find<Button>(form, "buttonSave").Enabled);
                 Assert.False(Ui.Find<TrackBar>(form, "trackBarVolume").Enabled);
                 Ui.Click(form, "buttonRead");
-                Assert.Equal("30 Min", Text(form, "labelAutoOff"));
-                Assert.Equal("850", Text(form, "labelBacklightMeasue"));
-                Assert.Equal("1200", Text(form, "textBoxBacklightThreshold"));
+                Assert.Equal("30 Min", Ui.Text(form, "labelAutoOff"));
+                Assert.Equal("850", Ui.Text(form, "labelBacklightMeasue"));
+                Assert.Equal("1200", Ui.Text(form, "textBoxBacklightThreshold"));
 
                 Ui.Find<TrackBar>(form, "trackBarVolume").Value = 40;
                 Ui.Find<RadioButton>(form, "radioButtonImperial").Checked = true;
@@ -113,24 +103,24 @@ namespace Zennotia.Tests.Programs
                 Ui.Click(form, "buttonSave");
                 Assert.False(Ui.Find<Button>(form, "buttonSave").Enabled);
                 Ui.Click(form, "buttonRead");
-                Assert.Equal("40%", Text(form, "labelVolume"));
+                Assert.Equal("40%", Ui.Text(form, "labelVolume"));
                 Assert.True(Ui.Find<RadioButton>(form, "radioButtonImperial").Checked);
-                Assert.Equal("1333", Text(form, "textBoxBacklightThreshold"));
+                Assert.Equal("1333", Ui.Text(form, "textBoxBacklightThreshold"));
                 Ui.Click(form, "buttonPreset");
-                Assert.Equal("75%", Text(form, "labelVolume"));
-                Assert.Equal("1200", Text(form, "textBoxBacklightThreshold"));
+                Assert.Equal("75%", Ui.Text(form, "labelVolume"));
+                Assert.Equal("1200", Ui.Text(form, "textBoxBacklightThreshold"));
 
                 boxes.OtherDialog = dialog => Ui.ChooseFile(dialog, picture);
                 Ui.Click(form, "buttonSpBrowse");
-                Assert.Equal(picture, Text(form, "textBoxSpFile"));
+                Assert.Equal(picture, Ui.Text(form, "textBoxSpFile"));
                 using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(VMxxxDef.TempDir + "Splash.bmp"))
                     Assert.Equal(new System.Drawing.Size(128, 128), bmp.Size);
                 Ui.Click(form, "buttonSpUpload");
                 Ui.WaitFor(() => boxes.Texts.Contains("Splash screen update succeeded!") && form.Enabled);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.TempDir + "Splash.bmp"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM510", "files", "Splash.bmp")));
             }
-            using (frmAppMain again = Start())
-                Assert.Equal(picture, Text(again, "textBoxSpFile"));
+            using (frmAppMain again = Ui.Start<frmAppMain>())
+                Assert.Equal(picture, Ui.Text(again, "textBoxSpFile"));
         }
     }
 }

@@ -12,35 +12,26 @@ namespace Zennotia.Tests.Programs
 {
     public class VM585AppTests
     {
-        private static frmAppMain Start()
-        {
-            VMxxxDef.SetAppRev(typeof(frmAppMain).Assembly.GetName().Version);
-            frmAppMain form = new frmAppMain();
-            form.Show();
-            return form;
-        }
-
-        private static string Text(Control form, string name) { return Ui.Find<Control>(form, name).Text; }
 
         [Fact]
         public void StartsChecksTheServerKeepsAnOldUnitOutOfSettingsAndEmptiesTheTempFolderOnClose()
         {
             Ui.FreshAppData();
             using (new UpdateServer())
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             {
                 Assert.Equal("VM585App (v1.0.0.0) - VM-585 Receiver Utility", form.Text);
                 Ui.WaitFor(() => Ui.Find<Button>(form, "buttonLiveUpdate").Enabled);
-                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.0700) is available.", Text(form, "labelServerStatus"));
+                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.0700) is available.", Ui.Text(form, "labelServerStatus"));
 
                 using (StandInUnit unit = new StandInUnit("VM585", "10050"))
                 {
-                    Ui.WaitFor(() => Text(form, "labelHW") == "VM-585RX at " + unit.Port);
-                    Assert.Equal("Emergency", Text(form, "labelBootType"));
+                    Ui.WaitFor(() => Ui.Text(form, "labelHW") == "VM-585RX at " + unit.Port);
+                    Assert.Equal("Emergency", Ui.Text(form, "labelBootType"));
                     Assert.True(Ui.Find<Control>(form, "groupBoxFwUpdate").Enabled);
                     Assert.False(Ui.Find<Control>(form, "ctrlVM585UserSettings").Enabled);
                 }
-                Ui.WaitFor(() => Text(form, "labelHW") == "Please connect a locator.");
+                Ui.WaitFor(() => Ui.Text(form, "labelHW") == "Please connect a locator.");
 
                 File.WriteAllText(VMxxxDef.TempDir + "Splash.bmp", "left over");
                 form.Close();
@@ -53,11 +44,10 @@ namespace Zennotia.Tests.Programs
         {
             Ui.FreshAppData();
             using (StandInUnit unit = new StandInUnit("VM585"))
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                File.Copy(Path.Combine(LiveUpdateTests.Published, "VM585_1.0700.bin"), VMxxxDef.AppDataDir + "VM585_1.0700.bin");
-                File.Copy(Path.Combine(LiveUpdateTests.Published, "VM585_1.0700.bin.sig"), VMxxxDef.AppDataDir + "VM585_1.0700.bin.sig");
+                LiveUpdateTests.Publish("VM585_1.0700.bin", VMxxxDef.AppDataDir);
                 Ui.WaitFor(() => Ui.Find<Control>(form, "ctrlVM585UserSettings").Enabled);
                 form.CheckFirmware();
                 Ui.Click(form, "buttonFwUpdate");
@@ -93,7 +83,7 @@ namespace Zennotia.Tests.Programs
             Ui.FreshAppData();
             string picture = SplashTests.Picture();
             using (StandInUnit unit = new StandInUnit("VM585"))
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
                 Ui.WaitFor(() => Ui.Find<Control>(form, "ctrlVM585UserSettings").Enabled);

@@ -12,46 +12,36 @@ namespace Zennotia.Tests.Programs
 {
     public class VM880AppTests
     {
-        private static frmAppMain Start()
-        {
-            VMxxxDef.SetAppRev(typeof(frmAppMain).Assembly.GetName().Version);
-            frmAppMain form = new frmAppMain();
-            form.Show();
-            return form;
-        }
-
-        private static string Text(Control form, string name) { return Ui.Find<Control>(form, name).Text; }
 
         [Fact]
         public void StartsChecksTheServerAndLiveUpdateDownloadsTheFirmware()
         {
             Ui.FreshAppData();
             using (new UpdateServer())
-            using (frmAppMain form = Start())
+            using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
                 Assert.Equal("VM880App (v1.0.0.0) - VM-880 Receiver Utility", form.Text);
-                Assert.Equal("Please connect a locator.", Text(form, "labelHW"));
+                Assert.Equal("Please connect a locator.", Ui.Text(form, "labelHW"));
                 Ui.WaitFor(() => Ui.Find<Button>(form, "buttonLiveUpdate").Enabled);
-                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.0650) is available.", Text(form, "labelServerStatus"));
-                Assert.Equal("N/A", Text(form, "labelLocalRev"));
+                Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.0650) is available.", Ui.Text(form, "labelServerStatus"));
+                Assert.Equal("N/A", Ui.Text(form, "labelLocalRev"));
 
                 boxes.OtherDialog = dialog => { Ui.Click(dialog, "buttonDownload"); dialog.Close(); };
                 Ui.Click(form, "buttonLiveUpdate");
-                Assert.Equal("v1.0650", Text(form, "labelLocalRev"));
-                Assert.Equal("A newer software (v1.1.0.0) is available.", Text(form, "labelServerStatus"));
+                Assert.Equal("v1.0650", Ui.Text(form, "labelLocalRev"));
+                Assert.Equal("A newer software (v1.1.0.0) is available.", Ui.Text(form, "labelServerStatus"));
             }
-            using (frmAppMain form = Start())
-                Ui.WaitFor(() => Text(form, "labelServerStatus") == "No Mylocator connection");
+            using (frmAppMain form = Ui.Start<frmAppMain>())
+                Ui.WaitFor(() => Ui.Text(form, "labelServerStatus") == "No Mylocator connection");
         }
 
         /// <summary>Starts the program with firmware 1.0650 downloaded.</summary>
         private static frmAppMain StartWithNewerFirmware()
         {
             Ui.FreshAppData();
-            frmAppMain form = Start();
-            File.Copy(Path.Combine(LiveUpdateTests.Published, "VM880_1.0650.bin"), VMxxxDef.AppDataDir + "VM880_1.0650.bin");
-            File.Copy(Path.Combine(LiveUpdateTests.Published, "VM880_1.0650.bin.sig"), VMxxxDef.AppDataDir + "VM880_1.0650.bin.sig");
+            frmAppMain form = Ui.Start<frmAppMain>();
+            LiveUpdateTests.Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
             form.CheckFirmware();
             return form;
         }
@@ -63,10 +53,10 @@ namespace Zennotia.Tests.Programs
             using (MessageBoxes boxes = new MessageBoxes())
             {
                 StandInUnit unit = new StandInUnit("VM880");
-                Ui.WaitFor(() => Text(form, "labelHW") == "VM-880 at " + unit.Port);
-                Assert.Equal("v1.0600", Text(form, "labelUnitRev"));
-                Assert.Equal("Normal", Text(form, "labelBootType"));
-                Assert.Equal("A newer version is available.", Text(form, "labelFwStatus"));
+                Ui.WaitFor(() => Ui.Text(form, "labelHW") == "VM-880 at " + unit.Port);
+                Assert.Equal("v1.0600", Ui.Text(form, "labelUnitRev"));
+                Assert.Equal("Normal", Ui.Text(form, "labelBootType"));
+                Assert.Equal("A newer version is available.", Ui.Text(form, "labelFwStatus"));
                 Assert.True(Ui.Find<Button>(form, "buttonSplash").Enabled);
 
                 Ui.Click(form, "buttonFwUpdate");
@@ -80,8 +70,8 @@ namespace Zennotia.Tests.Programs
                 Assert.True(splashOpened);
 
                 unit.Dispose();
-                Ui.WaitFor(() => Text(form, "labelHW") == "Please connect a locator.");
-                Assert.Equal("N/A", Text(form, "labelUnitRev"));
+                Ui.WaitFor(() => Ui.Text(form, "labelHW") == "Please connect a locator.");
+                Assert.Equal("N/A", Ui.Text(form, "labelUnitRev"));
                 Assert.False(Ui.Find<Button>(form, "buttonSplash").Enabled);
             }
         }
@@ -94,7 +84,7 @@ namespace Zennotia.Tests.Programs
             using (frmAppMain form = StartWithNewerFirmware())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                Ui.WaitFor(() => Text(form, "labelUnitRev") == "v1.0200");
+                Ui.WaitFor(() => Ui.Text(form, "labelUnitRev") == "v1.0200");
                 VMxxxDef.maxFirmwareSize = 1000;
                 Ui.Click(form, "buttonFwUpdate");
                 VMxxxDef.maxFirmwareSize = 300 * 1024;

@@ -13,7 +13,6 @@ namespace Zennotia.Tests.Programs
 {
     public class VM8x0UserSettingsTests
     {
-        private static string Text(Control form, string name) { return Ui.Find<Control>(form, name).Text; }
         private static bool Checked(Control form, string name) { return Ui.Find<Control>(form, name) is CheckBox ? Ui.Find<CheckBox>(form, name).Checked : Ui.Find<RadioButton>(form, name).Checked; }
 
         [Fact]
@@ -36,8 +35,8 @@ namespace Zennotia.Tests.Programs
 
                 Ui.Click(form, "buttonRead");
                 Assert.Equal(new object[] { "20 Min", "60%", true, true, true, "640", "900", true },
-                    new object[] { Text(form, "labelAutoOff"), Text(form, "labelVolume"), Checked(form, "radioButtonImperial"), Checked(form, "radioButtonArrow"),
-                        Checked(form, "radioButtondBScale"), Text(form, "labelBacklightMeasue"), Text(form, "textBoxBacklightThreshold"), Checked(form, "checkBoxSoilComp") });
+                    new object[] { Ui.Text(form, "labelAutoOff"), Ui.Text(form, "labelVolume"), Checked(form, "radioButtonImperial"), Checked(form, "radioButtonArrow"),
+                        Checked(form, "radioButtondBScale"), Ui.Text(form, "labelBacklightMeasue"), Ui.Text(form, "textBoxBacklightThreshold"), Checked(form, "checkBoxSoilComp") });
                 Assert.True(Ui.Find<CheckBox>(form, "checkBoxSoilComp").Enabled);
 
                 Ui.Find<TrackBar>(form, "trackBarAutoOff").Value = 45;
@@ -50,11 +49,11 @@ namespace Zennotia.Tests.Programs
                 Ui.Click(form, "buttonSave");
                 Ui.Click(form, "buttonRead");
                 Assert.Equal(new object[] { "45 Min", "80%", true, true, true, "950", false },
-                    new object[] { Text(form, "labelAutoOff"), Text(form, "labelVolume"), Checked(form, "radioButtonMetric"), Checked(form, "radioButtonOff"),
-                        Checked(form, "radioButtonClassic"), Text(form, "textBoxBacklightThreshold"), Checked(form, "checkBoxSoilComp") });
+                    new object[] { Ui.Text(form, "labelAutoOff"), Ui.Text(form, "labelVolume"), Checked(form, "radioButtonMetric"), Checked(form, "radioButtonOff"),
+                        Checked(form, "radioButtonClassic"), Ui.Text(form, "textBoxBacklightThreshold"), Checked(form, "checkBoxSoilComp") });
 
                 Ui.Click(form, "buttonPreset");
-                Assert.Equal("20 Min", Text(form, "labelAutoOff"));
+                Assert.Equal("20 Min", Ui.Text(form, "labelAutoOff"));
                 Assert.True(Checked(form, "radioButtonArrow"));
 
                 VMxxxDef.runLevel = 1;

@@ -27,7 +27,8 @@ namespace Zennotia.Tests.WelbeNo
             VMxxxDef.Init();
         }
 
-        private static void Publish(string name, string toDir)
+        /// <summary>Copies a published file and its signature into toDir.</summary>
+        public static void Publish(string name, string toDir)
         {
             File.Copy(Path.Combine(Published, name), Path.Combine(toDir, name));
             File.Copy(Path.Combine(Published, name + ".sig"), Path.Combine(toDir, name + ".sig"));
