@@ -18,6 +18,7 @@ namespace Zennotia.Tests.WelbeNo
         /// <summary>Sets VMxxxDef as VM880App does, with fresh AppDataDir and TempDir.</summary>
         public static void AsVM880App()
         {
+            Ui.FreshAppData();
             VMxxxDef.swName = "VM880App";
             VMxxxDef.swDescription = "VM-880 Receiver Utility";
             VMxxxDef.fwName = "VM880";
