@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using Zennotia.Tests.Devices;
+using Zennotia.WelbeNo;
 
 namespace Zennotia.Tests.Helpers
 {
@@ -31,6 +32,32 @@ namespace Zennotia.Tests.Helpers
         {
             process.Kill();
             process.WaitForExit();
+        }
+    }
+
+    /// <summary>The published update files and a program's settings for tests of the live update.</summary>
+    public static class Updates
+    {
+        public static readonly string Published = Path.Combine(StandInUnit.Root, "stubs", "mylocator");
+
+        /// <summary>Sets VMxxxDef as VM880App does, with fresh AppDataDir and TempDir.</summary>
+        public static void AsVM880App()
+        {
+            Ui.FreshAppData();
+            VMxxxDef.swName = "VM880App";
+            VMxxxDef.swDescription = "VM-880 Receiver Utility";
+            VMxxxDef.fwName = "VM880";
+            VMxxxDef.dirName = "tests-" + Guid.NewGuid().ToString("N");
+            VMxxxDef.maxSplashSize = 2 * 1024;
+            VMxxxDef.swVersion = new Version(1, 0, 0, 0);
+            VMxxxDef.Init();
+        }
+
+        /// <summary>Copies a published file and its signature into toDir.</summary>
+        public static void Publish(string name, string toDir)
+        {
+            File.Copy(Path.Combine(Published, name), Path.Combine(toDir, name));
+            File.Copy(Path.Combine(Published, name + ".sig"), Path.Combine(toDir, name + ".sig"));
         }
     }
 }

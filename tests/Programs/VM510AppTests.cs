@@ -65,7 +65,7 @@ namespace Zennotia.Tests.Programs
             using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                LiveUpdateTests.Publish("VM510RX_1.1500.bin", VMxxxDef.AppDataDir);
+                Updates.Publish("VM510RX_1.1500.bin", VMxxxDef.AppDataDir);
                 Ui.WaitFor(() => Ui.Text(form, "labelUnitRev") == "v1.1400");
                 typeof(frmAppMain).GetMethod("CheckFirmware", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
                 Assert.Equal("A newer version is available.", Ui.Text(form, "labelFwStatus"));

@@ -47,7 +47,7 @@ namespace Zennotia.Tests.Programs
             using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                LiveUpdateTests.Publish("VM585_1.0700.bin", VMxxxDef.AppDataDir);
+                Updates.Publish("VM585_1.0700.bin", VMxxxDef.AppDataDir);
                 Ui.WaitFor(() => Ui.Find<Control>(form, "ctrlVM585UserSettings").Enabled);
                 form.CheckFirmware();
                 Ui.Click(form, "buttonFwUpdate");

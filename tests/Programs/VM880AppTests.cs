@@ -41,7 +41,7 @@ namespace Zennotia.Tests.Programs
         {
             Ui.FreshAppData();
             frmAppMain form = Ui.Start<frmAppMain>();
-            LiveUpdateTests.Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
+            Updates.Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
             form.CheckFirmware();
             return form;
         }

@@ -18,7 +18,7 @@ namespace Zennotia.Tests.Programs
         [Fact]
         public void ReadSaveAndPresetTheUnitsSettingsFollowingTheRunLevel()
         {
-            LiveUpdateTests.AsVM880App();
+            Updates.AsVM880App();
             VMxxxDef.runLevel = 0;
             using (StandInUnit unit = new StandInUnit("i810"))
             using (Form form = new Form())
@@ -71,7 +71,7 @@ namespace Zennotia.Tests.Programs
         [Fact]
         public void SplashOpensTheSharedDialogThatUploadsThePicture()
         {
-            LiveUpdateTests.AsVM880App();
+            Updates.AsVM880App();
             string picture = SplashTests.Picture();
             using (StandInUnit unit = new StandInUnit("i810"))
             using (Form form = new Form())

@@ -13,32 +13,10 @@ namespace Zennotia.Tests.WelbeNo
 {
     public class LiveUpdateTests
     {
-        public static readonly string Published = Path.Combine(StandInUnit.Root, "stubs", "mylocator");
-
-        /// <summary>Sets VMxxxDef as VM880App does, with fresh AppDataDir and TempDir.</summary>
-        public static void AsVM880App()
-        {
-            Ui.FreshAppData();
-            VMxxxDef.swName = "VM880App";
-            VMxxxDef.swDescription = "VM-880 Receiver Utility";
-            VMxxxDef.fwName = "VM880";
-            VMxxxDef.dirName = "tests-" + Guid.NewGuid().ToString("N");
-            VMxxxDef.maxSplashSize = 2 * 1024;
-            VMxxxDef.swVersion = new Version(1, 0, 0, 0);
-            VMxxxDef.Init();
-        }
-
-        /// <summary>Copies a published file and its signature into toDir.</summary>
-        public static void Publish(string name, string toDir)
-        {
-            File.Copy(Path.Combine(Published, name), Path.Combine(toDir, name));
-            File.Copy(Path.Combine(Published, name + ".sig"), Path.Combine(toDir, name + ".sig"));
-        }
-
         [Fact]
         public void CheckMyLocatorReadsTheNewestSoftwareAndFirmwareOrSaysItHasNoConnection()
         {
-            AsVM880App();
+            Updates.AsVM880App();
             MyLocatorCtrl ctrl = new MyLocatorCtrl();
             using (new UpdateServer())
                 Assert.Equal("", ctrl.CheckMyLocator());
@@ -52,12 +30,12 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void GetLatestFirmwareTakesTheNewestValidlySignedFileOnly()
         {
-            AsVM880App();
+            Updates.AsVM880App();
             MyLocatorCtrl ctrl = new MyLocatorCtrl();
             Assert.Null(ctrl.GetLatestFirmware());
-            Publish("VM880_1.0620.bin", VMxxxDef.AppDataDir);
-            Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
-            Publish("VM880App_1.1.0.0.exe", VMxxxDef.AppDataDir);
+            Updates.Publish("VM880_1.0620.bin", VMxxxDef.AppDataDir);
+            Updates.Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
+            Updates.Publish("VM880App_1.1.0.0.exe", VMxxxDef.AppDataDir);
             Assert.Equal("VM880_1.0650.bin", ctrl.GetLatestFirmware().Name);
             Assert.Equal(10650u, ctrl.SwInfo.fwLocalRev);
 
@@ -68,14 +46,14 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void DecodeFileWritesASignedPayloadAndRefusesOthers()
         {
-            AsVM880App();
-            string signed = Path.Combine(Published, "VM880_1.0620.bin");
+            Updates.AsVM880App();
+            string signed = Path.Combine(Updates.Published, "VM880_1.0620.bin");
             string decoded = Firmware.DecodeFile(signed, VMxxxDef.TempDir, VMxxxDef.GetCertificate());
             Assert.Equal(VMxxxDef.TempDir + "VM880_1.0620.bin", decoded);
             Assert.Equal(File.ReadAllBytes(signed), File.ReadAllBytes(decoded));
 
             string altered = VMxxxDef.AppDataDir + "VM880_1.0650.bin";
-            Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
+            Updates.Publish("VM880_1.0650.bin", VMxxxDef.AppDataDir);
             File.WriteAllText(altered, "other bytes");
             Assert.Equal("", Firmware.DecodeFile(altered, VMxxxDef.TempDir, VMxxxDef.GetCertificate()));
             File.Delete(altered + ".sig");
@@ -85,7 +63,7 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void SyncPanelShowsUnitServerAndUpdateNotice()
         {
-            AsVM880App();
+            Updates.AsVM880App();
             using (Form form = new Form())
             {
                 SyncMyLocator sync = new SyncMyLocator();
@@ -114,7 +92,7 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void LiveUpdateDownloadsTheNewerFirmwareAndInstallerThenCallsBack()
         {
-            AsVM880App();
+            Updates.AsVM880App();
             MyLocatorCtrl ctrl = new MyLocatorCtrl();
             using (new UpdateServer())
             {
@@ -131,7 +109,7 @@ namespace Zennotia.Tests.WelbeNo
                 }
             }
             Assert.Equal("VM880_1.0650.bin", new MyLocatorCtrl().GetLatestFirmware().Name);
-            Assert.Equal(File.ReadAllBytes(Path.Combine(Published, "VM880App_1.1.0.0.exe")), File.ReadAllBytes(VMxxxDef.AppDataDir + "VM880App_1.1.0.0.exe"));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Updates.Published, "VM880App_1.1.0.0.exe")), File.ReadAllBytes(VMxxxDef.AppDataDir + "VM880App_1.1.0.0.exe"));
         }
 
         [Fact]

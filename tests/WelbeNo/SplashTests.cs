@@ -40,7 +40,7 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void ThePictureIsConvertedPreviewedUploadedAndRemembered()
         {
-            LiveUpdateTests.AsVM880App();
+            Updates.AsVM880App();
             string picture = Picture();
             using (StandInUnit unit = new StandInUnit("VM880"))
             using (MessageBoxes boxes = new MessageBoxes())
@@ -76,7 +76,7 @@ namespace Zennotia.Tests.WelbeNo
         [Fact]
         public void AnOversizedOrMissingConvertedFileIsRefused()
         {
-            LiveUpdateTests.AsVM880App();
+            Updates.AsVM880App();
             using (frmSplashUpload dialog = Open(new LANTEBEXCommand880C(), Picture()))
             using (MessageBoxes boxes = new MessageBoxes())
             {
