@@ -27,6 +27,11 @@ namespace Zennotia.Tests.Programs
                 Assert.Equal("A newer software (v1.1.0.0) is available.\nA newer firmware (v1.0650) is available.", Ui.Text(form, "labelServerStatus"));
                 Assert.Equal("N/A", Ui.Text(form, "labelLocalRev"));
 
+                string about = null;
+                boxes.OtherDialog = dialog => { about = Ui.Text(dialog, "labelName") + "|" + Ui.Text(dialog, "labelDescription") + "|" + Ui.Text(dialog, "labelVersion"); dialog.Close(); };
+                Ui.Click(form, "buttonAbout");
+                Assert.Equal("VM880App|VM-880 Receiver Utility|Version 1.0.0.0", about);
+
                 boxes.OtherDialog = dialog => { Ui.Click(dialog, "buttonDownload"); dialog.Close(); };
                 Ui.Click(form, "buttonLiveUpdate");
                 Assert.Equal("v1.0650", Ui.Text(form, "labelLocalRev"));
