@@ -161,13 +161,11 @@ namespace Zennotia.MMSInterop
                 string[] reply = ReadReply("DAT,", "ReceiveFile");
                 int total = Int32.Parse(reply[2]);
                 byte[] data = new byte[total];
-                DateTime deadline = DateTime.Now.AddMilliseconds(ConnectionTimeout);
+                // Each block must arrive within the timeout.
+                port.ReadTimeout = ConnectionTimeout;
                 for (int received = 0; received < total; )
                 {
-                    port.ReadTimeout = Math.Max(1, (int)(deadline - DateTime.Now).TotalMilliseconds);
-                    int count = port.Read(data, received, Math.Min(BlockSize, total - received));
-                    received += count;
-                    deadline = DateTime.Now.AddMilliseconds(ConnectionTimeout);
+                    received += port.Read(data, received, Math.Min(BlockSize, total - received));
                     if (progressCallback != null) progressCallback(total, received);
                 }
                 File.WriteAllBytes(fileName, data);
