@@ -11,14 +11,6 @@ namespace Zennotia.Tests.Devices
     [Collection("units")]
     public class CommandTests
     {
-        private static SerialLANTEBEXConnection Open(StandInUnit unit)
-        {
-            SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection();
-            connection.SerialDevice = unit.Port;
-            Assert.Equal(ConnectionError.NoError, connection.Open());
-            return connection;
-        }
-
         private static string TempFile(byte[] content)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bin");
@@ -73,7 +65,7 @@ namespace Zennotia.Tests.Devices
         {
             using (StandInUnit unit = new StandInUnit("VM585"))
             {
-                SerialLANTEBEXConnection connection = Open(unit);
+                SerialLANTEBEXConnection connection = unit.Connect();
                 LANTEBEXCommandVM585 vm585 = connection.CreateCommandVM585();
                 Assert.Equal(new float[] { 8192, 512, 33000 }, vm585.GetFrequencyTable());
                 vm585.SetFrequencyConfig(512);
@@ -107,7 +99,7 @@ namespace Zennotia.Tests.Devices
         {
             using (StandInUnit unit = new StandInUnit("i810"))
             {
-                SerialLANTEBEXConnection connection = Open(unit);
+                SerialLANTEBEXConnection connection = unit.Connect();
                 LANTEBEXCommandi810 i810 = connection.CreateCommandi810();
                 Assert.Equal("VM-810", i810.GetDeviceName());
                 Assert.Equal(1.25f, i810.GetSensorCal(0, 3));
@@ -129,7 +121,7 @@ namespace Zennotia.Tests.Devices
             using (StandInUnit vm710Unit = new StandInUnit("VM710"))
             using (StandInUnit vm880Unit = new StandInUnit("VM880", "10200"))
             {
-                SerialLANTEBEXConnection c5x0 = Open(vm5x0Unit), c710 = Open(vm710Unit), c880 = Open(vm880Unit);
+                SerialLANTEBEXConnection c5x0 = vm5x0Unit.Connect(), c710 = vm710Unit.Connect(), c880 = vm880Unit.Connect();
                 LANTEBEXCommandVM5x0 vm5x0 = c5x0.CreateCommandVM5x0();
                 Assert.Equal("VM-540", vm5x0.GetDeviceName());
                 Assert.Equal(2, vm5x0.GetDeviceType());
@@ -154,7 +146,7 @@ namespace Zennotia.Tests.Devices
         {
             using (StandInUnit unit = new StandInUnit("VM510"))
             {
-                SerialLANTEBEXConnection connection = Open(unit);
+                SerialLANTEBEXConnection connection = unit.Connect();
                 MMSInteropException refused = Assert.Throws<MMSInteropException>(() => connection.CreateCommandVM510().SetSerialString("SN-NEW"));
                 Assert.Equal(3, refused.ErrorCode);
                 string[] reply;

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
+using Zennotia.Common;
+using Zennotia.MMSInterop;
 
 namespace Zennotia.Tests.Devices
 {
@@ -17,6 +20,15 @@ namespace Zennotia.Tests.Devices
         {
             Model = model;
             Port = Run("unit-start.sh", model + " " + revision).Trim();
+        }
+
+        /// <summary>An open connection to the unit's port.</summary>
+        public SerialLANTEBEXConnection Connect()
+        {
+            SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection();
+            connection.SerialDevice = Port;
+            Assert.Equal(ConnectionError.NoError, connection.Open());
+            return connection;
         }
 
         public static string Run(string script, string arguments)

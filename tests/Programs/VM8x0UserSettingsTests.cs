@@ -15,6 +15,17 @@ namespace Zennotia.Tests.Programs
     {
         private static bool Checked(Control form, string name) { return Ui.Find<Control>(form, name) is CheckBox ? Ui.Find<CheckBox>(form, name).Checked : Ui.Find<RadioButton>(form, name).Checked; }
 
+        /// <summary>Shows the control on the form, set up with the unit's i810 commands.</summary>
+        private static SerialLANTEBEXConnection Host(Form form, StandInUnit unit)
+        {
+            SerialLANTEBEXConnection connection = unit.Connect();
+            VM8x0UserSettings settings = new VM8x0UserSettings();
+            form.Controls.Add(settings);
+            form.Show();
+            settings.Setup(connection.CreateCommandi810());
+            return connection;
+        }
+
         [Fact]
         public void ReadSaveAndPresetTheUnitsSettingsFollowingTheRunLevel()
         {
@@ -24,12 +35,7 @@ namespace Zennotia.Tests.Programs
             using (Form form = new Form())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection { SerialDevice = unit.Port };
-                connection.Open();
-                VM8x0UserSettings settings = new VM8x0UserSettings();
-                form.Controls.Add(settings);
-                form.Show();
-                settings.Setup(connection.CreateCommandi810());
+                SerialLANTEBEXConnection connection = Host(form, unit);
                 Assert.False(Ui.Find<Button>(form, "buttonSave").Enabled);
                 Assert.False(Ui.Find<GroupBox>(form, "groupBoxCompassStyle").Enabled);
 
@@ -77,12 +83,7 @@ namespace Zennotia.Tests.Programs
             using (Form form = new Form())
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection { SerialDevice = unit.Port };
-                connection.Open();
-                VM8x0UserSettings settings = new VM8x0UserSettings();
-                form.Controls.Add(settings);
-                form.Show();
-                settings.Setup(connection.CreateCommandi810());
+                SerialLANTEBEXConnection connection = Host(form, unit);
                 boxes.OtherDialog = dialog => dialog.BeginInvoke((Action)(() =>
                 {
                     boxes.OtherDialog = fileDialog => Ui.ChooseFile(fileDialog, picture);

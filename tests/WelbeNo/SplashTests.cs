@@ -45,8 +45,7 @@ namespace Zennotia.Tests.WelbeNo
             using (StandInUnit unit = new StandInUnit("VM880"))
             using (MessageBoxes boxes = new MessageBoxes())
             {
-                SerialLANTEBEXConnection connection = new SerialLANTEBEXConnection { SerialDevice = unit.Port };
-                connection.Open();
+                SerialLANTEBEXConnection connection = unit.Connect();
                 frmSplashUpload dialog = Open(connection.CreateCommand(), picture);
                 string converted = VMxxxDef.TempDir + "Splash.bmp";
                 using (Bitmap bmp = new Bitmap(converted))
