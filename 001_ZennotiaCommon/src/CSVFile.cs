@@ -165,7 +165,7 @@ namespace Zennotia.Common
         {
             //empty, null, or non-formattable object
             string s = obj as string;
-            if (s == null)
+            if (s == null && obj != null)
             {
                 // ItemFormatString and ItemFormatProvider are null unless set, which gives the
                 // value's general format under the current culture.

@@ -84,6 +84,9 @@ namespace Zennotia.Common
             leapSecondsUTC.Add(new DateTime(1998, 12, 31, 23, 59, 59, 0, DateTimeKind.Utc));
             leapSecondsUTC.Add(new DateTime(2005, 12, 31, 23, 59, 59, 0, DateTimeKind.Utc));
             leapSecondsUTC.Add(new DateTime(2008, 12, 31, 23, 59, 59, 0, DateTimeKind.Utc));
+            leapSecondsUTC.Add(new DateTime(2012, 6, 30, 23, 59, 59, 0, DateTimeKind.Utc));
+            leapSecondsUTC.Add(new DateTime(2015, 6, 30, 23, 59, 59, 0, DateTimeKind.Utc));
+            leapSecondsUTC.Add(new DateTime(2016, 12, 31, 23, 59, 59, 0, DateTimeKind.Utc));
 
             leapSecondsGPS = new List<UInt32>();
             for (int i = 0; i < leapSecondsUTC.Count; i++)
@@ -169,7 +172,7 @@ namespace Zennotia.Common
         {
             int leapSecondsCount = GetLeapSecondsCount(gpsTime);
 
-            // A GPS time after the last listed entry subtracts all 15 leap seconds.
+            // A GPS time after the last listed entry subtracts every listed leap second.
             return GPS_EPOCH.AddSeconds(gpsTime - leapSecondsCount);
         }
 

@@ -242,7 +242,7 @@ namespace Zennotia.Common
           }
           // The first entry's result is logged as the reference ID, tying the two entries
           // together. The method returns the second entry's result.
-          result = MessageLog.LogHttpContext(HttpContext.Current, MessageLog.LogEntryType.DeveloperInterest, MessageLog.LogEntryPriority.High, result);
+          result = MessageLog.LogHttpContext(context, MessageLog.LogEntryType.DeveloperInterest, MessageLog.LogEntryPriority.High, result);
 
           return result;
       }

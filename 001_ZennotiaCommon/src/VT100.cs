@@ -31,10 +31,7 @@ namespace Zennotia.Common
         public const String FONT_RESET = "\x1b" + "[0m";
         public const String FONT_BOLD = "\x1b"+ "[1m";
         public const String FONT_DIM = "\x1b" + "[2m";
-        /// <summary>
-        /// Code 3 is italic on many terminals, not underline.
-        /// </summary>
-        public const String FONT_UNDERLINE = "\x1b" + "[3m";
+        public const String FONT_UNDERLINE = "\x1b" + "[4m";
         public const String FONT_INVERT = "\x1b" + "[7m";
         public const String FONT_INVISIBLE = "\x1b" + "[8m";
         /// <summary>

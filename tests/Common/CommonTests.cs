@@ -14,15 +14,15 @@ namespace Zennotia.Tests.Common
         public void RowsWithQuotesSeparatorsAndSpacesRoundTrip()
         {
             CSVFile csv = new CSVFile();
-            object[][] table = { new object[] { "plain", "he said \"hi\"", "a,b", " padded ", "" }, new object[] { 42, 1.5 } };
+            object[][] table = { new object[] { "plain", "he said \"hi\"", "a,b", " padded ", "" }, new object[] { 42, 1.5, null } };
             string text = csv.ToCSV(table);
-            Assert.Equal("plain,\"he said \"\"hi\"\"\",\"a,b\",\" padded \",\"\"\n42,1.5\n", text);
+            Assert.Equal("plain,\"he said \"\"hi\"\"\",\"a,b\",\" padded \",\"\"\n42,1.5,\"\"\n", text);
 
             ArrayList errors;
             ArrayList rows = csv.ParseString(text, out errors);
             Assert.Empty(errors);
             Assert.Equal(new object[] { "plain", "he said \"hi\"", "a,b", " padded ", "" }, ((ArrayList)rows[0]).ToArray());
-            Assert.Equal(new object[] { "42", "1.5" }, ((ArrayList)rows[1]).ToArray());
+            Assert.Equal(new object[] { "42", "1.5", "" }, ((ArrayList)rows[1]).ToArray());
         }
 
         [Fact]
@@ -59,7 +59,7 @@ namespace Zennotia.Tests.Common
     public class GPSTimeTests
     {
         [Fact]
-        public void UtcToGpsAndBackAcrossTheEndOf2008LeapSecond()
+        public void UtcToGpsAndBackAcrossTheEndOf2008LeapSecondAndAfter2017()
         {
             DateTime before = new DateTime(2008, 12, 31, 23, 59, 59);
             DateTime after = new DateTime(2009, 1, 1, 0, 0, 0);
@@ -72,6 +72,13 @@ namespace Zennotia.Tests.Common
             Assert.Equal(after, gpsAfter.TimeUTC);
             Assert.Equal(before, gpsBefore.TimeUTC);
             Assert.Equal(gpsAfter.GPSSeconds, new GPSTime(1512, 4 * 86400 + 15).GPSSeconds);
+
+            DateTime in2024 = new DateTime(2024, 1, 1, 0, 0, 0);
+            GPSTime gps2024 = new GPSTime(in2024);
+            Assert.Equal(1388102418u, gps2024.GPSSeconds);
+            Assert.Equal(2295, gps2024.GPSWeeks);
+            Assert.Equal(86418, gps2024.TOWSec);
+            Assert.Equal(in2024, gps2024.TimeUTC);
         }
 
         [Fact]
@@ -128,7 +135,7 @@ namespace Zennotia.Tests.Common
         {
             Assert.Equal("\x1b[3;14Hhi", Written(t => t.PutString("hi", 3, 14)));
             Assert.Equal("\x1b[7G", Written(t => t.MoveCursorCol(7)));
-            Assert.Equal("\x1b[1m\x1b[3m\x1b[8m", Written(t => t.SetFont(VT100.FontAttribute.Bold | VT100.FontAttribute.Underline | VT100.FontAttribute.Invisible)));
+            Assert.Equal("\x1b[1m\x1b[4m\x1b[8m", Written(t => t.SetFont(VT100.FontAttribute.Bold | VT100.FontAttribute.Underline | VT100.FontAttribute.Invisible)));
             Assert.Equal("\x1b[0m", Written(t => t.SetFont(VT100.FontAttribute.Reset)));
             Assert.Equal("\x1b[31m\x1b[49m", Written(t => { t.SetForegroundColor(VT100.ColorSet.Red); t.SetBackgroundColor(VT100.ColorSet.Default); }));
             Assert.Equal("\x1b[2J\x1b[H\x1b[?25l", Written(t => { t.ClearScreen(); t.CursorHome(); t.HideCursor(); }));

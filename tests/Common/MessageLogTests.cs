@@ -57,10 +57,16 @@ namespace Zennotia.Tests.Common
             {
                 domain.DoCallBack(LogHttpContextInThisDomain);
                 Assert.Equal(5, domain.GetData("result"));
-                string stored = (string)domain.GetData("stored");
+                string stored = (string)domain.GetData("contextStored");
                 Assert.StartsWith("Reference ID: \t31\nCurrent HttpContext:\n", stored);
                 Assert.Contains("Request URL:\t/page.aspx?unit=VM510&rev=10589\n", stored);
                 Assert.Contains("\tunit:\tVM510\n\trev:\t10589\n", stored);
+
+                // LogWebServerExecption logs the context it is given, not HttpContext.Current.
+                Assert.False((bool)domain.GetData("currentSet"));
+                string webStored = (string)domain.GetData("stored");
+                Assert.StartsWith("Reference ID: \t5\nCurrent HttpContext:\n", webStored);
+                Assert.Contains("Request URL:\t/page.aspx?unit=VM510&rev=10589\n", webStored);
             }
             finally
             {
@@ -73,6 +79,9 @@ namespace Zennotia.Tests.Common
             MessageLog.LogToDB = (computer, app, type, priority, message, data) => { AppDomain.CurrentDomain.SetData("stored", message); return 5; };
             HttpContext context = new HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", "/tmp", "page.aspx", "unit=VM510&rev=10589", new StringWriter()));
             AppDomain.CurrentDomain.SetData("result", MessageLog.LogHttpContext(context, MessageLog.LogEntryType.DeveloperInterest, MessageLog.LogEntryPriority.High, 31));
+            AppDomain.CurrentDomain.SetData("contextStored", AppDomain.CurrentDomain.GetData("stored"));
+            AppDomain.CurrentDomain.SetData("currentSet", HttpContext.Current != null);
+            MessageLog.LogWebServerExecption(context, new InvalidOperationException("page failed"));
         }
     }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 using Zennotia.Common;
 using Zennotia.MMSInterop;
@@ -77,7 +79,17 @@ namespace Zennotia.Tests.Devices
                 Assert.Equal(0u, vm585.GetLog(log, null));
                 Assert.StartsWith("VM-585 update log\r\n2026-11-02 firmware 1.0600 installed", File.ReadAllText(log));
 
-                Assert.Equal(0u, vm585.SetCalCoefs(new[] { 1.5, -0.25 }));
+                // On a comma-decimal PC the unit must still be sent a decimal point.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Assert.Equal(0u, vm585.SetCalCoefs(new[] { 1.5, -0.25 }));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
                 Assert.Equal("-0.25", connection.ExecuteCommand(9103, "0,1,1", 1000, 0)[6]);
                 Assert.Equal("1", connection.ExecuteCommand(9103, "0,0,1", 1000, 0)[6]);
 

@@ -549,12 +549,11 @@ namespace Zennotia.MMSInterop
                     throw new MMSInteropException((int)dwRet, message, connection);
                 }
                 // The second command of each pair is "1,1,<i>,<value>". The double is formatted
-                // with the current thread culture, not m_CultureInfo, so the decimal separator
-                // follows the host locale.
+                // with m_CultureInfo, so the device always sees one decimal separator.
                 strParams = "1,1,";
                 strParams += i;
                 strParams += ",";
-                strParams += dwValues[i];
+                strParams += dwValues[i].ToString(m_CultureInfo);
 
                 outputParams = connection.ExecuteCommand(CMD_CALSETVALUES, strParams, 500, 5);
                 Thread.Sleep(100);
