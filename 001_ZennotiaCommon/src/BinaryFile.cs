@@ -47,11 +47,13 @@ namespace Zennotia.Common
             // FileName is set before the open, so it holds the new name even if the open throws.
             // The path is built by plain concatenation, so sourceDirectory must end with its
             // separator.
-            FileStream sourceFile = new FileStream(sourceDirectory + baseFileName, FileMode.Open, FileAccess.Read);
-            BinaryReader reader = new BinaryReader(sourceFile);
-            // The length is cast to int, so only files up to int.MaxValue bytes can be read this
-            // way.
-            this.Content = reader.ReadBytes((int)(reader.BaseStream.Length));
+            using (FileStream sourceFile = new FileStream(sourceDirectory + baseFileName, FileMode.Open, FileAccess.Read))
+            using (BinaryReader reader = new BinaryReader(sourceFile))
+            {
+                // The length is cast to int, so only files up to int.MaxValue bytes can be read this
+                // way.
+                this.Content = reader.ReadBytes((int)(reader.BaseStream.Length));
+            }
         }
 
         /// <summary>

@@ -400,10 +400,12 @@ namespace Zennotia.Common
                 }
 
                 nextPos = buffer.IndexOf(this.Separator, rightQuotePos);
-                // Only whitespace may sit between the closing quote and the next separator.
-                if (nextPos >= 0 && nextPos != (rightQuotePos + 1) )
+                // Only whitespace may sit between the closing quote and the next separator, or the
+                // end of the line after the last field.
+                int extraEnd = (nextPos >= 0) ? nextPos : buffer.Length;
+                if (extraEnd != (rightQuotePos + 1) )
                 {
-                    string extraChars = buffer.Substring(rightQuotePos + 1, nextPos - rightQuotePos - 1);
+                    string extraChars = buffer.Substring(rightQuotePos + 1, extraEnd - rightQuotePos - 1);
                     extraChars = extraChars.Trim();
                     if (extraChars.Length > 0)
                     {

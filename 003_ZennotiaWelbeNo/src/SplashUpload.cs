@@ -92,8 +92,8 @@ namespace Zennotia.WelbeNo
                 Bitmap bmp_org = new Bitmap(splashFile);
                 Bitmap bmp_1bpp = new Bitmap(98, 64, PixelFormat.Format1bppIndexed);
 
-                ImageConv.Conv1bpp(ref bmp_1bpp, bmp_org);
-                bmp_org.Dispose();
+                using (bmp_org)
+                    ImageConv.Conv1bpp(ref bmp_1bpp, bmp_org);
                 bmp_1bpp.Save(splashTempFile, System.Drawing.Imaging.ImageFormat.Bmp);
                 // bmp_1bpp is not disposed because the picture box keeps displaying it.
                 pictureBoxSplash.Image = bmp_1bpp;
@@ -102,6 +102,11 @@ namespace Zennotia.WelbeNo
             }
             catch
             {
+                // The last converted file and its preview go, so the previous picture is not
+                // uploaded in place of this one.
+                File.Delete(splashTempFile);
+                pictureBoxSplash.Image = null;
+                MessageBox.Show("Splash screen image file can't be loaded.", VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -166,10 +171,19 @@ namespace Zennotia.WelbeNo
             bool success = false;
             if (lantebex != null)
             {
-                lantebex.UploadSplash(splashTempFile, cb);
+                try
+                {
+                    lantebex.UploadSplash(splashTempFile, cb);
 
-                MessageBox.Show("Splash screen update succeeded!", VMxxxDef.swName);
-                success = true;
+                    MessageBox.Show("Splash screen update succeeded!", VMxxxDef.swName);
+                    success = true;
+                }
+                catch (Exception e)
+                {
+                    // A failed transfer, such as a lost connection, is reported and the controls
+                    // are enabled again below.
+                    MessageBox.Show("Splash screen update failed!\n" + e.Message, VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
             }
             // A current count of 0 yields 0%, which clears the bar after the transfer.
             cb(100, 0);

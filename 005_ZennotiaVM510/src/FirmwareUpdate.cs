@@ -196,9 +196,18 @@ namespace Zennotia.VM510
 
             if (lantebex != null)
             {
-                lantebex.UploadFirmware(fwFilePath, callback);
-                MessageBox.Show("Firmware update succeeded!\nYou have to reboot the locator to run the new firmware.",
-                    VMxxxDef.swName);
+                try
+                {
+                    lantebex.UploadFirmware(fwFilePath, callback);
+                    MessageBox.Show("Firmware update succeeded!\nYou have to reboot the locator to run the new firmware.",
+                        VMxxxDef.swName);
+                }
+                catch (Exception e)
+                {
+                    // A failed transfer, such as a lost connection, is reported; the update can be
+                    // tried again.
+                    MessageBox.Show("Firmware update failed!\n" + e.Message, VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
                 callback(100, 0);
                 if (!checkBoxManual.Checked)
                     File.Delete(fwFilePath);

@@ -92,13 +92,12 @@ namespace Zennotia.VM510
             try
             {
                 // Any image is scaled down to 128×128 at one bit per pixel and saved as the temp
-                // file. If any step fails, the preview and the temp file keep their previous
-                // state.
+                // file. If any step fails, the preview and the temp file are cleared.
                 Bitmap img = new Bitmap(splashFile);
                 Bitmap bit = new Bitmap(128, 128, PixelFormat.Format1bppIndexed);
 
-                ImageConv.Conv1bpp(ref bit, img);
-                img.Dispose();
+                using (img)
+                    ImageConv.Conv1bpp(ref bit, img);
 
                 bit.Save(splashTempFile, ImageFormat.Bmp);
 
@@ -109,6 +108,10 @@ namespace Zennotia.VM510
             }
             catch
             {
+                // The previous picture must not be uploaded in place of this one.
+                File.Delete(splashTempFile);
+                pictureBoxSplash.Image = null;
+                MessageBox.Show("Splash screen image file can't be loaded.", VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
              
         }
@@ -166,8 +169,15 @@ namespace Zennotia.VM510
             IMTCConnection.FileTransferProgress callback = new IMTCConnection.FileTransferProgress(FileTransferProgressCallback);
 
             if (lantebex != null) {
-                lantebex.UploadSplash(splashTempFile, callback);
-                MessageBox.Show("Splash screen update succeeded!", VMxxxDef.swName);
+                try {
+                    lantebex.UploadSplash(splashTempFile, callback);
+                    MessageBox.Show("Splash screen update succeeded!", VMxxxDef.swName);
+                }
+                catch (Exception e) {
+                    // A failed transfer, such as a lost connection, is reported and the control is
+                    // enabled again below.
+                    MessageBox.Show("Splash screen update failed!\n" + e.Message, VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
             }
           
            

@@ -209,15 +209,16 @@ namespace Zennotia.VM510
             else
             {
                 Thread.Sleep(1000);
-                RegistryKey rk = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB");
-                rk = rk.OpenSubKey("Vid_1e84&Pid_0116");
+                RegistryKey rk = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0116");
                 if (rk != null)
                 {
                     string[] vid_display = rk.GetSubKeyNames();
-                    // Only the first enumerated instance under this Vid/Pid is used.
-                    rk = rk.OpenSubKey(vid_display[0]);
-                    rk = rk.OpenSubKey("Device Parameters");
-                    com510 = rk.GetValue("PortName").ToString();
+                    // The first enumerated instance under this Vid/Pid gives the port only when the
+                    // detector reported none: it may be a stale one from another USB port.
+                    if (com510 == "")
+                        using (RegistryKey parameters = rk.OpenSubKey(vid_display[0] + "\\Device Parameters"))
+                            com510 = parameters.GetValue("PortName").ToString();
+                    rk.Close();
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com510;
@@ -244,6 +245,7 @@ namespace Zennotia.VM510
                         else
                         {
                             MessageBox.Show("It is not a VM-510 system!", VMxxxDef.swName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            lantebex_Close();
                         }
 
                        

@@ -192,13 +192,16 @@ namespace Zennotia.VM585
             else
             {
                 Thread.Sleep(1000);
-                RegistryKey vidPid = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB").OpenSubKey("Vid_1e84&Pid_0115");
+                RegistryKey vidPid = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB\Vid_1e84&Pid_0115");
                 if (vidPid != null)
                 {
                     string[] vidPidName = vidPid.GetSubKeyNames();
-                    // Only the first instance under the VID/PID key is used to find the port name.
-                    vidPid = vidPid.OpenSubKey(vidPidName[0]).OpenSubKey("Device Parameters");
-                    com585 = vidPid.GetValue("PortName").ToString();
+                    // The first instance under the VID/PID key gives the port name only when the
+                    // detector reported none: it may be a stale one from another USB port.
+                    if (com585 == "")
+                        using (RegistryKey parameters = vidPid.OpenSubKey(vidPidName[0] + @"\Device Parameters"))
+                            com585 = parameters.GetValue("PortName").ToString();
+                    vidPid.Close();
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com585;
                     if (MtCon.Open() == Zennotia.Common.ConnectionError.NoError)

@@ -190,15 +190,17 @@ namespace Zennotia.VM880
             else
             {
                 Thread.Sleep(1000);
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB");
-                key = key.OpenSubKey("Vid_1e84&Pid_0111");
+                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0111");
 
                 if (key != null)
                 {
                     string[] s = key.GetSubKeyNames();
-                    // Only the first device instance under the USB key is used.
-                    key = key.OpenSubKey(s[0]).OpenSubKey("Device Parameters");
-                    com880 = key.GetValue("PortName").ToString();
+                    // The first device instance under the USB key gives the port only when the
+                    // detector reported none: it may be a stale one from another USB port.
+                    if (com880 == "")
+                        using (Microsoft.Win32.RegistryKey parameters = key.OpenSubKey(s[0] + "\\Device Parameters"))
+                            com880 = parameters.GetValue("PortName").ToString();
+                    key.Close();
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com880;

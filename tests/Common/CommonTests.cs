@@ -113,6 +113,8 @@ namespace Zennotia.Tests.Common
             File.WriteAllBytes(dir + "in.bin", new byte[] { 1, 2, 3 });
             BinaryFile file = new BinaryFile();
             file.LoadFile(dir, "in.bin");
+            // The loaded file is not held open, so it can be written again at once.
+            File.WriteAllBytes(dir + "in.bin", new byte[0]);
             file.AppendData(new byte[] { 4, 5 });
             file.AppendData(null);
             file.FileName = "out.bin";

@@ -142,11 +142,19 @@ namespace Zennotia.Tests.Common
         }
 
         [Fact]
-        public void LongFieldNamesAreShortenedAndNumbersTooWideAreWrittenAsNull()
+        public void LongFieldNamesAreShortenedAndKeptApartAndNumbersTooWideAreWrittenAsNull()
         {
             FileFormatDBF.Field field = new FileFormatDBF.Field();
             Assert.Equal("RoadSurfa", field.CreateDBFFieldName("road_surface_type"));
             Assert.Equal("abc_d", field.CreateDBFFieldName("12abc-d"));
+
+            Layer layer = new Layer();
+            layer.Name = "roads";
+            layer.AddAttributeColumn("road_surface_type", DBFDataType.String);
+            layer.AddAttributeColumn("road_surface_width", DBFDataType.Number);
+            byte[] dbf = Save(layer)["dbf"];
+            Assert.Equal("RoadSurfa", Encoding.ASCII.GetString(dbf, 32, 11).TrimEnd('\0'));
+            Assert.Equal("RoadSurfa1", Encoding.ASCII.GetString(dbf, 64, 11).TrimEnd('\0'));
 
             field.DotNetDataType = typeof(byte);
             MemoryStream stream = new MemoryStream();

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Microsoft.Win32;
 using Xunit;
 using Zennotia.Common;
 using Zennotia.MMSInterop;
@@ -15,6 +16,7 @@ namespace Zennotia.Tests.Devices
         public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", ".."));
         public readonly string Model;
         public readonly string Port;
+        private string staleKey;
 
         public StandInUnit(string model, string revision = "")
         {
@@ -31,6 +33,31 @@ namespace Zennotia.Tests.Devices
             return connection;
         }
 
+        /// <summary>
+        /// Registers a second instance of the unit's USB ids, as after use on another USB port, and
+        /// gives the first one enumerated a port that is gone. Dispose deletes them.
+        /// </summary>
+        public StandInUnit AddStaleInstanceFirst(string pid)
+        {
+            staleKey = @"SYSTEM\CurrentControlSet\Enum\USB\Vid_1e84&Pid_" + pid;
+            Registry.LocalMachine.CreateSubKey(staleKey + @"\znstale\Device Parameters").Close();
+            using (RegistryKey usb = Registry.LocalMachine.OpenSubKey(staleKey, true))
+            {
+                string[] instances = usb.GetSubKeyNames();
+                for (int i = 0; i < instances.Length; i++)
+                    using (RegistryKey parameters = usb.CreateSubKey(instances[i] + @"\Device Parameters"))
+                        parameters.SetValue("PortName", i == 0 ? Port + ".gone" : Port);
+            }
+            return this;
+        }
+
+        /// <summary>Stops the unit's program, so that it answers nothing, or lets it go on.</summary>
+        public void Freeze(bool frozen)
+        {
+            string pid = File.ReadAllText(Path.Combine(Root, "stubs", "run", Model, "unit.pid")).Trim();
+            Process.Start("kill", (frozen ? "-STOP " : "-CONT ") + pid).WaitForExit();
+        }
+
         public static string Run(string script, string arguments)
         {
             ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(Root, "stubs", script) + " " + arguments)
@@ -45,6 +72,8 @@ namespace Zennotia.Tests.Devices
 
         public void Dispose()
         {
+            if (staleKey != null)
+                Registry.LocalMachine.DeleteSubKeyTree(staleKey, false);
             Run("unit-stop.sh", Model);
         }
     }

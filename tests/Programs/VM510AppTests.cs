@@ -49,6 +49,8 @@ namespace Zennotia.Tests.Programs
                 {
                     Ui.WaitFor(() => boxes.Texts.Contains("It is not a VM-510 system!"));
                     Assert.Equal("Please connect a locator.", Ui.Text(form, "labelHW"));
+                    Assert.False(Ui.Find<Control>(form, "groupBoxFwUpdate").Enabled);
+                    Assert.False(Ui.Find<Control>(form, "ctrlVM510UserSettings").Enabled);
                 }
                 finally
                 {
@@ -58,10 +60,10 @@ namespace Zennotia.Tests.Programs
         }
 
         [Fact]
-        public void FirmwareUpdateSendsTheNewerImageAndRefusesOneTooLarge()
+        public void FirmwareUpdateSendsTheNewerImageAndRefusesOneTooLargeOrReportsAFailure()
         {
             Ui.FreshAppData();
-            using (StandInUnit unit = new StandInUnit("VM510"))
+            using (StandInUnit unit = new StandInUnit("VM510").AddStaleInstanceFirst("0116"))
             using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
@@ -77,6 +79,12 @@ namespace Zennotia.Tests.Programs
                 Ui.Click(form, "buttonFwUpdate");
                 Ui.WaitFor(() => boxes.Texts.Count == 4 && form.Enabled);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.AppDataDir + "VM510RX_1.1500.bin"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM510", "files", "VM510RX.bin")));
+
+                unit.Freeze(true);
+                Ui.Click(form, "buttonFwUpdate");
+                Ui.WaitFor(() => boxes.Texts.Count == 7 && form.Enabled);
+                unit.Freeze(false);
+                Assert.StartsWith("Firmware update failed!\n", boxes.Texts[6]);
             }
         }
 
@@ -118,9 +126,31 @@ namespace Zennotia.Tests.Programs
                 Ui.Click(form, "buttonSpUpload");
                 Ui.WaitFor(() => boxes.Texts.Contains("Splash screen update succeeded!") && form.Enabled);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.TempDir + "Splash.bmp"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM510", "files", "Splash.bmp")));
+
+                Ui.WaitFor(() => Ui.Find<Button>(form, "buttonSpUpload").Enabled);
+                unit.Freeze(true);
+                Ui.Click(form, "buttonSpUpload");
+                Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Splash screen update failed!\n")) && Ui.Find<Button>(form, "buttonSpUpload").Enabled);
+                unit.Freeze(false);
             }
             using (frmAppMain again = Ui.Start<frmAppMain>())
                 Assert.Equal(picture, Ui.Text(again, "textBoxSpFile"));
+
+            // A remembered picture that can no longer be loaded leaves no converted file to upload.
+            File.WriteAllText(picture, "not a picture");
+            try
+            {
+                using (MessageBoxes boxes = new MessageBoxes())
+                using (frmAppMain again = Ui.Start<frmAppMain>())
+                {
+                    Assert.Contains("Splash screen image file can't be loaded.", boxes.Texts);
+                    Assert.False(File.Exists(VMxxxDef.TempDir + "Splash.bmp"));
+                }
+            }
+            finally
+            {
+                File.Delete(picture);
+            }
         }
     }
 }

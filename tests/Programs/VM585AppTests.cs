@@ -40,10 +40,10 @@ namespace Zennotia.Tests.Programs
         }
 
         [Fact]
-        public void FirmwareIsUpdatedAndSettingsAreReadSavedAndPreset()
+        public void FirmwareIsUpdatedOrAFailureReportedAndSettingsAreReadSavedAndPreset()
         {
             Ui.FreshAppData();
-            using (StandInUnit unit = new StandInUnit("VM585"))
+            using (StandInUnit unit = new StandInUnit("VM585").AddStaleInstanceFirst("0115"))
             using (frmAppMain form = Ui.Start<frmAppMain>())
             using (MessageBoxes boxes = new MessageBoxes())
             {
@@ -74,6 +74,11 @@ namespace Zennotia.Tests.Programs
                 Ui.Click(form, "buttonPreset");
                 Assert.Equal(8192, frequency.SelectedItem);
                 Assert.Equal(40, contrast.Value);
+
+                unit.Freeze(true);
+                Ui.Click(form, "buttonFwUpdate");
+                Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Firmware update failed!\n")) && form.Enabled);
+                unit.Freeze(false);
             }
         }
 

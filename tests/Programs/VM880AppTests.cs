@@ -52,7 +52,7 @@ namespace Zennotia.Tests.Programs
         }
 
         [Fact]
-        public void APluggedUnitIsShownUpdatedWithTheNewerFirmwareAndUnpluggedAgain()
+        public void APluggedUnitIsShownUpdatedWithTheNewerFirmwareOrToldOfAFailureAndUnpluggedAgain()
         {
             using (frmAppMain form = StartWithNewerFirmware())
             using (MessageBoxes boxes = new MessageBoxes())
@@ -68,6 +68,11 @@ namespace Zennotia.Tests.Programs
                 Ui.WaitFor(() => boxes.Texts.Count == 3 && form.Enabled);
                 Assert.Equal("Firmware update succeeded!\nYou have to reboot the locator to run the new firmware.", boxes.Texts[2]);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.AppDataDir + "VM880_1.0650.bin"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM880", "files", "VM880.bin")));
+                unit.Freeze(true);
+                Ui.Click(form, "buttonFwUpdate");
+                Ui.WaitFor(() => boxes.Texts.Count == 6 && form.Enabled);
+                unit.Freeze(false);
+                Assert.StartsWith("Firmware update failed!\n", boxes.Texts[5]);
 
                 bool splashOpened = false;
                 boxes.OtherDialog = dialog => { splashOpened = dialog is frmSplashUpload && dialog.Enabled; dialog.Close(); };
@@ -85,7 +90,7 @@ namespace Zennotia.Tests.Programs
         public void AUnitFrom10100To10550GetsTheBakedImageAndBadImagesAreRefused()
         {
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            using (StandInUnit unit = new StandInUnit("VM880", "10200"))
+            using (StandInUnit unit = new StandInUnit("VM880", "10200").AddStaleInstanceFirst("0111"))
             using (frmAppMain form = StartWithNewerFirmware())
             using (MessageBoxes boxes = new MessageBoxes())
             {

@@ -38,7 +38,7 @@ namespace Zennotia.Tests.WelbeNo
         }
 
         [Fact]
-        public void ThePictureIsConvertedPreviewedUploadedAndRemembered()
+        public void ThePictureIsConvertedPreviewedUploadedAndRememberedAndAFailedUploadIsReported()
         {
             Updates.AsVM880App();
             string picture = Picture();
@@ -67,6 +67,21 @@ namespace Zennotia.Tests.WelbeNo
                 connection.ReceiveFile(back, null);
                 Assert.Equal(File.ReadAllBytes(converted), File.ReadAllBytes(back));
                 connection.Close();
+
+                // A unit that no program watches, so that only the dialog meets its silence.
+                using (StandInUnit silent = new StandInUnit("i810"))
+                {
+                    SerialLANTEBEXConnection silentConnection = silent.Connect();
+                    frmSplashUpload failing = Open(silentConnection.CreateCommand(), picture);
+                    silent.Freeze(true);
+                    Ui.Click(failing, "buttonSpUpload");
+                    Ui.WaitFor(() => boxes.Texts.Count == 4 && failing.Enabled);
+                    silent.Freeze(false);
+                    Assert.StartsWith("Splash screen update failed!\n", boxes.Texts[3]);
+                    Assert.False(failing.IsDisposed);
+                    failing.Close();
+                    silentConnection.Close();
+                }
             }
             using (frmSplashUpload again = new frmSplashUpload())
                 Assert.Equal(picture, Ui.Find<TextBox>(again, "textBoxSpFile").Text);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
@@ -47,10 +48,19 @@ namespace Zennotia.Common.Shapefile
             // 1 byte: binary	decimal count (Number of decimals if N, else 0x00)
             private byte decimalCount;
 
+            // The name written in the descriptor, unique in its table; null until the table sets it.
+            private string dbfName;
+
             public String Name
             {
                 get { return name; }
                 set { name = value; }
+            }
+
+            public String DBFName
+            {
+                get { return dbfName; }
+                set { dbfName = value; }
             }
 
             public DBFDataType DataType
@@ -120,8 +130,9 @@ namespace Zennotia.Common.Shapefile
                     }
                     else if (value == typeof(long))
                     {
+                        // 20 characters fit long.MinValue: nineteen digits plus a sign.
                         dataType = DBFDataType.Number;
-                        length = 17;
+                        length = 20;
                         decimalCount = 0;
                     }
                     else if (value == typeof(sbyte))
@@ -151,7 +162,7 @@ namespace Zennotia.Common.Shapefile
                     else if (value == typeof(ulong))
                     {
                         dataType = DBFDataType.Number;
-                        length = 17;
+                        length = 20;
                         decimalCount = 0;
                     }
 						else
@@ -209,7 +220,7 @@ namespace Zennotia.Common.Shapefile
                     buffer[i] = 0;
                 }
 
-                Utilities.WriteASCIIString(bw, 11, CreateDBFFieldName(Name), true);
+                Utilities.WriteASCIIString(bw, 11, dbfName ?? CreateDBFFieldName(Name), true);
                 bw.Write(DataTypeAbbr);
 
                 // write reserved area.
@@ -514,9 +525,18 @@ namespace Zennotia.Common.Shapefile
 		{
             int columnCount = data.Columns.Count;
             columns = new Field[columnCount];
+            // Shortened names can clash; a clash gets a number at the end, within the 10 characters.
+            HashSet<string> dbfNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < columnCount; i++)
             {
                 columns[i] = new Field(data.Columns[i]);
+                string shortName = columns[i].CreateDBFFieldName(columns[i].Name);
+                columns[i].DBFName = shortName;
+                for (int n = 1; !dbfNames.Add(columns[i].DBFName); n++)
+                {
+                    string number = n.ToString();
+                    columns[i].DBFName = shortName.Substring(0, Math.Min(shortName.Length, Field.MAX_NAME_LENGTH - number.Length)) + number;
+                }
             }
         }
     }
