@@ -51,11 +51,19 @@ namespace Zennotia.Tests.Devices
             return this;
         }
 
-        /// <summary>Stops the unit's program, so that it answers nothing, or lets it go on.</summary>
-        public void Freeze(bool frozen)
+        /// <summary>Runs the action while the unit's program is stopped, so that it answers nothing.</summary>
+        public void WhileSilent(Action action)
         {
             string pid = File.ReadAllText(Path.Combine(Root, "stubs", "run", Model, "unit.pid")).Trim();
-            Process.Start("kill", (frozen ? "-STOP " : "-CONT ") + pid).WaitForExit();
+            Process.Start("kill", "-STOP " + pid).WaitForExit();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Process.Start("kill", "-CONT " + pid).WaitForExit();
+            }
         }
 
         public static string Run(string script, string arguments)

@@ -80,10 +80,11 @@ namespace Zennotia.Tests.Programs
                 Ui.WaitFor(() => boxes.Texts.Count == 4 && form.Enabled);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.AppDataDir + "VM510RX_1.1500.bin"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM510", "files", "VM510RX.bin")));
 
-                unit.Freeze(true);
-                Ui.Click(form, "buttonFwUpdate");
-                Ui.WaitFor(() => boxes.Texts.Count == 7 && form.Enabled);
-                unit.Freeze(false);
+                unit.WhileSilent(() =>
+                {
+                    Ui.Click(form, "buttonFwUpdate");
+                    Ui.WaitFor(() => boxes.Texts.Count == 7 && form.Enabled);
+                });
                 Assert.StartsWith("Firmware update failed!\n", boxes.Texts[6]);
             }
         }
@@ -128,10 +129,11 @@ namespace Zennotia.Tests.Programs
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.TempDir + "Splash.bmp"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM510", "files", "Splash.bmp")));
 
                 Ui.WaitFor(() => Ui.Find<Button>(form, "buttonSpUpload").Enabled);
-                unit.Freeze(true);
-                Ui.Click(form, "buttonSpUpload");
-                Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Splash screen update failed!\n")) && Ui.Find<Button>(form, "buttonSpUpload").Enabled);
-                unit.Freeze(false);
+                unit.WhileSilent(() =>
+                {
+                    Ui.Click(form, "buttonSpUpload");
+                    Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Splash screen update failed!\n")) && Ui.Find<Button>(form, "buttonSpUpload").Enabled);
+                });
             }
             using (frmAppMain again = Ui.Start<frmAppMain>())
                 Assert.Equal(picture, Ui.Text(again, "textBoxSpFile"));

@@ -75,10 +75,11 @@ namespace Zennotia.Tests.Programs
                 Assert.Equal(8192, frequency.SelectedItem);
                 Assert.Equal(40, contrast.Value);
 
-                unit.Freeze(true);
-                Ui.Click(form, "buttonFwUpdate");
-                Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Firmware update failed!\n")) && form.Enabled);
-                unit.Freeze(false);
+                unit.WhileSilent(() =>
+                {
+                    Ui.Click(form, "buttonFwUpdate");
+                    Ui.WaitFor(() => boxes.Texts.Exists(t => t.StartsWith("Firmware update failed!\n")) && form.Enabled);
+                });
             }
         }
 

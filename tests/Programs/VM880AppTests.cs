@@ -68,10 +68,11 @@ namespace Zennotia.Tests.Programs
                 Ui.WaitFor(() => boxes.Texts.Count == 3 && form.Enabled);
                 Assert.Equal("Firmware update succeeded!\nYou have to reboot the locator to run the new firmware.", boxes.Texts[2]);
                 Assert.Equal(File.ReadAllBytes(VMxxxDef.AppDataDir + "VM880_1.0650.bin"), File.ReadAllBytes(Path.Combine(StandInUnit.Root, "stubs", "run", "VM880", "files", "VM880.bin")));
-                unit.Freeze(true);
-                Ui.Click(form, "buttonFwUpdate");
-                Ui.WaitFor(() => boxes.Texts.Count == 6 && form.Enabled);
-                unit.Freeze(false);
+                unit.WhileSilent(() =>
+                {
+                    Ui.Click(form, "buttonFwUpdate");
+                    Ui.WaitFor(() => boxes.Texts.Count == 6 && form.Enabled);
+                });
                 Assert.StartsWith("Firmware update failed!\n", boxes.Texts[5]);
 
                 bool splashOpened = false;

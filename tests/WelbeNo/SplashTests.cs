@@ -73,10 +73,11 @@ namespace Zennotia.Tests.WelbeNo
                 {
                     SerialLANTEBEXConnection silentConnection = silent.Connect();
                     frmSplashUpload failing = Open(silentConnection.CreateCommand(), picture);
-                    silent.Freeze(true);
-                    Ui.Click(failing, "buttonSpUpload");
-                    Ui.WaitFor(() => boxes.Texts.Count == 4 && failing.Enabled);
-                    silent.Freeze(false);
+                    silent.WhileSilent(() =>
+                    {
+                        Ui.Click(failing, "buttonSpUpload");
+                        Ui.WaitFor(() => boxes.Texts.Count == 4 && failing.Enabled);
+                    });
                     Assert.StartsWith("Splash screen update failed!\n", boxes.Texts[3]);
                     Assert.False(failing.IsDisposed);
                     failing.Close();
