@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace Zennotia.MMSInterop
 {
@@ -590,7 +591,7 @@ namespace Zennotia.MMSInterop
 			// Blocks the calling thread for three seconds after every successful AGC change, so
 			// callers must not use this on a thread that has to stay responsive. On a failed
 			// status the exception is thrown first and there is no wait.
-			Module1.Sleep(3000);
+			Thread.Sleep(3000);
 			return ret_val;			
 		}
 
