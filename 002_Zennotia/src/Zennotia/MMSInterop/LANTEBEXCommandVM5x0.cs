@@ -40,8 +40,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSoftwareRev failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSoftwareRev failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // Parsed as unsigned, so a seven digit value such as 2154321 fits easily; a negative
@@ -59,8 +59,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetDeviceType failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetDeviceType failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // Getters that send a selector read their value from field 4; field 3 is not used by
@@ -78,8 +78,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetDeviceName failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetDeviceName failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return outputParams[4];
@@ -95,8 +95,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSerialString failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSerialString failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return outputParams[4];
@@ -118,8 +118,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetSerialNumber failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetSerialNumber failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -134,8 +134,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetAutoOff failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetAutoOff failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -149,8 +149,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetAutoOff failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetAutoOff failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -168,8 +168,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetFrequencyConfig failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetFrequencyConfig failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -183,8 +183,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetFrequencyConfig failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetFrequencyConfig failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -202,8 +202,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "Set Crystal frequency failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "Set Crystal frequency failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -212,7 +212,7 @@ namespace Zennotia.MMSInterop
             float result;
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "0";
 
             p = connection.ExecuteCommand(9008, inputParams, commandTimeout, 5);
@@ -221,8 +221,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "Get Crystal frequency failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "Get Crystal frequency failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             result = 0;
@@ -241,7 +241,7 @@ namespace Zennotia.MMSInterop
             float[] freq;
             String[] p;
             int errCode;
-            String surentError;
+            String errorMessage;
             string inputParams = "0";
 
             p = connection.ExecuteCommand(1400, inputParams, commandTimeout, 5);
@@ -254,8 +254,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "GetFrequencytable failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "GetFrequencytable failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             i = 0;
@@ -288,8 +288,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetUnitSystem failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetUnitSystem failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -303,8 +303,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetUnitSystem failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetUnitSystem failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -318,8 +318,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetLNAHwRev failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetLNAHwRev failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -332,8 +332,8 @@ namespace Zennotia.MMSInterop
             int errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetLNAHwRev failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetLNAHwRev failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -347,8 +347,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetContrast failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetContrast failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -364,8 +364,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetContrast failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetContrast failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // The cast to ushort truncates, so a reply above 65535 or below 0 wraps silently
@@ -379,7 +379,7 @@ namespace Zennotia.MMSInterop
             string inputParams = "1," +val.ToString(m_CultureInfo);
             string[] p;
             float result;
-            String surentError;
+            String errorMessage;
 
             p = connection.ExecuteCommand(9002, inputParams, commandTimeout, 5);
             outputParams = p;
@@ -387,8 +387,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "SetFrequency failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "SetFrequency failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             result = 0;
@@ -406,7 +406,7 @@ namespace Zennotia.MMSInterop
             float result;
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "1,"+val.ToString(m_CultureInfo);
 
             p = connection.ExecuteCommand(9009, inputParams, commandTimeout, 5);
@@ -415,8 +415,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "SetGain failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "SetGain failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // The gain setters fall back to 1, not 0, when the echoed value cannot be parsed.
@@ -433,7 +433,7 @@ namespace Zennotia.MMSInterop
             float result;
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "1," + val.ToString(m_CultureInfo);
 
             p = connection.ExecuteCommand(9001, inputParams, commandTimeout, 5);
@@ -442,8 +442,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "SetGainLimit failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "SetGainLimit failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             result = 1;
@@ -463,7 +463,7 @@ namespace Zennotia.MMSInterop
             int[] result;
             string[] p;
             int errCode;
-            String surentError;
+            String errorMessage;
             string inputParams = "";
 
             // Uses a fixed 10000 timeout instead of commandTimeout, presumably because a sensor
@@ -474,8 +474,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "GetSensorData failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "GetSensorData failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // Always returns exactly 4 values from fields 3 to 6. A missing field throws
@@ -499,7 +499,7 @@ namespace Zennotia.MMSInterop
             float result;
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "0";
 
             p = connection.ExecuteCommand(9004, inputParams, commandTimeout, 5);
@@ -508,8 +508,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "GetSensorCal failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "GetSensorCal failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             // A value that cannot be parsed gives 0, the same as GetCrystalFreq.
@@ -527,7 +527,7 @@ namespace Zennotia.MMSInterop
         {
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "1," + val.ToString(m_CultureInfo);
 
             p = connection.ExecuteCommand(9004, inputParams, commandTimeout, 5);
@@ -536,8 +536,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "SetSensorCal failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "SetSensorCal failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -551,8 +551,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "FactoryReset failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "FactoryReset failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
     }

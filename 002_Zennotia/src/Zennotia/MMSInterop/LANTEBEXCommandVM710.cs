@@ -29,7 +29,7 @@ namespace Zennotia.MMSInterop
         {
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "";
 
             p = connection.ExecuteCommand(1001, inputParams, commandTimeout, 5);
@@ -38,8 +38,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(p[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                surentError = "GetSoftwareRev failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                errorMessage = "GetSoftwareRev failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return UInt32.Parse(outputParams[3]);
@@ -50,7 +50,7 @@ namespace Zennotia.MMSInterop
             uint result;
             int errCode;
             string[] p;
-            String surentError;
+            String errorMessage;
             string inputParams = "";
 
             p = connection.ExecuteCommand(1101, inputParams, commandTimeout, 5);
@@ -70,8 +70,8 @@ namespace Zennotia.MMSInterop
                 }
                 return result;
             }
-            surentError = "GetBootLocation.";
-            throw new MMSInteropException(errCode, surentError, this.connection);
+            errorMessage = "GetBootLocation.";
+            throw new MMSInteropException(errCode, errorMessage, this.connection);
         }
 
         public String GetDeviceName()
@@ -84,8 +84,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetDeviceName failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetDeviceName failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return outputParams[3];
@@ -103,8 +103,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetLANTEBEXCode failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetLANTEBEXCode failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -118,8 +118,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetSysType failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetSysType failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -133,8 +133,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSysType failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSysType failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -155,8 +155,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetHardwareRev failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetHardwareRev failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[3]);
@@ -172,8 +172,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetSysOptions failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetSysOptions failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -187,8 +187,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSysOptions failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSysOptions failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -204,8 +204,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSerialString failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSerialString failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return outputParams[4];
@@ -227,8 +227,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetSerialNumber failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetSerialNumber failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -242,8 +242,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetAutoOff failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetAutoOff failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -257,8 +257,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetAutoOff failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetAutoOff failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -274,8 +274,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetSoundVolume failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetSoundVolume failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -289,8 +289,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetSoundVolume failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetSoundVolume failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -305,8 +305,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetUnitSystem failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetUnitSystem failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -320,8 +320,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetUnitSystem failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetUnitSystem failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -336,8 +336,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetBackLightmV failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetBackLightmV failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -351,8 +351,8 @@ namespace Zennotia.MMSInterop
 
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetBackLightmV failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetBackLightmV failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
 
             return Int32.Parse(outputParams[4]);
@@ -368,8 +368,8 @@ namespace Zennotia.MMSInterop
 
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "GetBackLightLevel failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "GetBackLightLevel failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
             return Int32.Parse(outputParams[3]);
         }
@@ -386,8 +386,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "ResetSystem failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "ResetSystem failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -401,8 +401,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "ResetCalibration failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "ResetCalibration failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -416,8 +416,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "PresetState failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "PresetState failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -431,8 +431,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SetCalMode failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SetCalMode failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
 
@@ -448,8 +448,8 @@ namespace Zennotia.MMSInterop
             errCode = Int32.Parse(outputParams[2]);
             if (errCode != (int)(LANTEBEXCommand880C.E_ERROR.E_NONE))
             {
-                String surentError = "SaveCalData failed.";
-                throw new MMSInteropException(errCode, surentError, this.connection);
+                String errorMessage = "SaveCalData failed.";
+                throw new MMSInteropException(errCode, errorMessage, this.connection);
             }
         }
     }
