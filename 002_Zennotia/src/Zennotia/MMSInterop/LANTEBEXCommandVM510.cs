@@ -42,8 +42,8 @@ namespace Zennotia.MMSInterop
             uint dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_GETSWAPPVERNUM, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_GETSWAPPVERNUM, strParams, commandTimeout, 5);
 
             // Status is parsed as signed and then cast to uint. A negative status therefore
             // becomes a large nonzero value and still throws, and the exception gets the original
@@ -64,8 +64,8 @@ namespace Zennotia.MMSInterop
         {
             uint dwRet;
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_BOOTPAGE, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_BOOTPAGE, strParams, commandTimeout, 5);
 
             dwRet = (uint)Int32.Parse(outputParams[2]);
             string message;
@@ -97,8 +97,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_PLATFORMID, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_PLATFORMID, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -125,8 +125,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_INSTALLCODE, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_INSTALLCODE, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -145,8 +145,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -166,8 +166,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + sn };
-            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams[0], commandTimeout, 5);
+            string strParams = "1," + sn;
+            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)

@@ -46,8 +46,8 @@ namespace Zennotia.MMSInterop
             uint dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_GETSWAPPVERNUM, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_GETSWAPPVERNUM, strParams, commandTimeout, 5);
 
             dwRet = (uint)Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -63,8 +63,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -80,8 +80,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + sn };
-            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams[0], commandTimeout, 5);
+            string strParams = "1," + sn;
+            outputParams = connection.ExecuteCommand(CMD_SERIALNUMBER, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -96,8 +96,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + dwEn };
-            outputParams = connection.ExecuteCommand(CMD_SYSTEMAUTOOFF, strParams[0], commandTimeout, 5);
+            string strParams = "1," + dwEn;
+            outputParams = connection.ExecuteCommand(CMD_SYSTEMAUTOOFF, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -112,8 +112,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_SYSTEMAUTOOFF, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_SYSTEMAUTOOFF, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -130,8 +130,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + val.ToString() };
-            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString();
+            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -145,8 +145,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -167,8 +167,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + fVal.ToString(m_CultureInfo) };
-            outputParams = connection.ExecuteCommand(CMD_CRYSTALFREQUENCY, strParams[0], commandTimeout, 5);
+            string strParams = "1," + fVal.ToString(m_CultureInfo);
+            outputParams = connection.ExecuteCommand(CMD_CRYSTALFREQUENCY, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -183,8 +183,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_CRYSTALFREQUENCY, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_CRYSTALFREQUENCY, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -192,11 +192,11 @@ namespace Zennotia.MMSInterop
                 string message = "Get Crystal frequency failed.";
                 throw new MMSInteropException(dwRet, message, this.connection);
             }
-            float retval = (float)0.0;
+            float retval = 0.0f;
             // If parsing fails, 0.0 is returned instead of throwing, so a caller cannot tell an
             // unreadable reply from a true zero.
             if (!float.TryParse(outputParams[4], NumberStyles.Float, m_CultureInfo, out retval))
-                retval = (float)0.0;
+                retval = 0.0f;
             return retval;
         }
 
@@ -208,8 +208,8 @@ namespace Zennotia.MMSInterop
         public float[] GetFrequencyTable()
         {
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_GENERATORSETTINGS, strParams, commandTimeout, 5);
             // The array is sized before the status check, so a reply with fewer than 4 fields
             // throws here rather than as MMSInteropException.
             float[] retval = new float[outputParams.Length - 4];
@@ -223,7 +223,7 @@ namespace Zennotia.MMSInterop
             for (int i = 0; i + 4 < outputParams.Length; i++)
             {
                 if (!float.TryParse(outputParams[i + 4], NumberStyles.Float, m_CultureInfo, out retval[i]))
-                    retval[i] = (float)0.0;
+                    retval[i] = 0.0f;
             }
 
             return retval;
@@ -235,8 +235,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + val.ToString() };
-            outputParams = connection.ExecuteCommand(CMD_SYSTEMUNITS, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString();
+            outputParams = connection.ExecuteCommand(CMD_SYSTEMUNITS, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -251,8 +251,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_SYSTEMUNITS, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_SYSTEMUNITS, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -269,8 +269,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_ANALYSERINFO, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_ANALYSERINFO, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -285,8 +285,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + val.ToString() };
-            outputParams = connection.ExecuteCommand(CMD_ANALYSERINFO, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString();
+            outputParams = connection.ExecuteCommand(CMD_ANALYSERINFO, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -303,8 +303,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + value };
-            outputParams = connection.ExecuteCommand(CMD_CONTRAST, strParams[0], commandTimeout, 5);
+            string strParams = "1," + value;
+            outputParams = connection.ExecuteCommand(CMD_CONTRAST, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -323,8 +323,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_CONTRAST, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_CONTRAST, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -345,8 +345,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + ((float)val).ToString(m_CultureInfo) };
-            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETFRQUENCY, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString(m_CultureInfo);
+            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETFRQUENCY, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -354,9 +354,9 @@ namespace Zennotia.MMSInterop
                 string message = "SetFrequency failed.";
                 throw new MMSInteropException(dwRet, message, this.connection);
             }
-            float retval = (float)0.0;
+            float retval = 0.0f;
             if (!float.TryParse(outputParams[4], NumberStyles.Float, m_CultureInfo, out retval))
-                retval = (float)0.0;
+                retval = 0.0f;
             return retval;
         }
 
@@ -368,8 +368,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + ((float)val).ToString(m_CultureInfo) };
-            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETGAIN, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString(m_CultureInfo);
+            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETGAIN, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -377,9 +377,9 @@ namespace Zennotia.MMSInterop
                 string message = "SetGain failed.";
                 throw new MMSInteropException(dwRet, message, this.connection);
             }
-            float retval = (float)1.0;
+            float retval = 1.0f;
             if (!float.TryParse(outputParams[4], NumberStyles.Float, m_CultureInfo, out retval))
-                retval = (float)1.0;
+                retval = 1.0f;
             return retval;
         }
 
@@ -388,8 +388,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + ((float)val).ToString(m_CultureInfo) };
-            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETGAINLIMIT, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString(m_CultureInfo);
+            outputParams = connection.ExecuteCommand(CMD_GENERAL_SETGAINLIMIT, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -398,10 +398,10 @@ namespace Zennotia.MMSInterop
                 throw new MMSInteropException(dwRet, message, this.connection);
             }
 
-            float retval = (float)1.0;
+            float retval = 1.0f;
             if (!float.TryParse(outputParams[4], NumberStyles.Float, m_CultureInfo, out retval))
             {
-                retval = (float)1.0;
+                retval = 1.0f;
             }
             return retval;
         }
@@ -415,9 +415,9 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
+            string strParams = "";
             // The reply must have at least 7 fields, or the loop indexes past the end.
-            outputParams = connection.ExecuteCommand(CMD_READSENSOR, strParams[0], 10000, 5);
+            outputParams = connection.ExecuteCommand(CMD_READSENSOR, strParams, 10000, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -438,8 +438,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "0" };
-            outputParams = connection.ExecuteCommand(CMD_SENSORCALIBRATOR, strParams[0], commandTimeout, 5);
+            string strParams = "0";
+            outputParams = connection.ExecuteCommand(CMD_SENSORCALIBRATOR, strParams, commandTimeout, 5);
 
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
@@ -447,10 +447,10 @@ namespace Zennotia.MMSInterop
                 string message = "GetSensorCal failed.";
                 throw new MMSInteropException(dwRet, message, this.connection);
             }
-            float fValue = (float)0.0;
+            float fValue = 0.0f;
             if (!float.TryParse(outputParams[4], NumberStyles.Float, m_CultureInfo, out fValue))
             {
-                fValue = (float)0.0;
+                fValue = 0.0f;
             }
             return fValue;
         }
@@ -460,8 +460,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1," + val.ToString(m_CultureInfo) };
-            outputParams = connection.ExecuteCommand(CMD_SENSORCALIBRATOR, strParams[0], commandTimeout, 5);
+            string strParams = "1," + val.ToString(m_CultureInfo);
+            outputParams = connection.ExecuteCommand(CMD_SENSORCALIBRATOR, strParams, commandTimeout, 5);
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
             {
@@ -479,8 +479,8 @@ namespace Zennotia.MMSInterop
         {
             int dwRet;
 
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_RESETPARAMS, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_RESETPARAMS, strParams, commandTimeout, 5);
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
             {
@@ -497,8 +497,8 @@ namespace Zennotia.MMSInterop
             uint dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "1" };
-            outputParams = connection.ExecuteCommand(CMD_UPDATELOG, strParams[0], 10000, 5);
+            string strParams = "1";
+            outputParams = connection.ExecuteCommand(CMD_UPDATELOG, strParams, 10000, 5);
             dwRet = (uint)Int32.Parse(outputParams[2]);
             if (dwRet != 1)
             {
@@ -593,8 +593,8 @@ namespace Zennotia.MMSInterop
             int dwRet;
 
             // Send commands and read outputs
-            string[] strParams = { "" };
-            outputParams = connection.ExecuteCommand(CMD_CALENABLE, strParams[0], commandTimeout, 5);
+            string strParams = "";
+            outputParams = connection.ExecuteCommand(CMD_CALENABLE, strParams, commandTimeout, 5);
             dwRet = Int32.Parse(outputParams[2]);
             if (dwRet != 0)
             {
