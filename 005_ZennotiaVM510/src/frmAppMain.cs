@@ -209,16 +209,16 @@ namespace Zennotia.VM510
             else
             {
                 Thread.Sleep(1000);
-                RegistryKey rk = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0116");
-                if (rk != null)
+                RegistryKey vidPid = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0116");
+                if (vidPid != null)
                 {
-                    string[] vid_display = rk.GetSubKeyNames();
+                    string[] vidPidName = vidPid.GetSubKeyNames();
                     // The first enumerated instance under this Vid/Pid gives the port only when the
                     // detector reported none: it may be a stale one from another USB port.
                     if (com510 == "")
-                        using (RegistryKey parameters = rk.OpenSubKey(vid_display[0] + "\\Device Parameters"))
+                        using (RegistryKey parameters = vidPid.OpenSubKey(vidPidName[0] + "\\Device Parameters"))
                             com510 = parameters.GetValue("PortName").ToString();
-                    rk.Close();
+                    vidPid.Close();
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com510;

@@ -209,9 +209,7 @@ namespace Zennotia.VM585
 
                     if (lantebex != null)
                     {
-                        string str = "VM-585RX";
-
-                        ctrlSyncMyLocator.SetConnectionName(str + " at " + com585, false);
+                        ctrlSyncMyLocator.SetConnectionName("VM-585RX at " + com585, false);
 
                         // Units reporting a revision below 10100 keep the firmware connection but
                         // get no user-settings connection.

@@ -190,26 +190,24 @@ namespace Zennotia.VM880
             else
             {
                 Thread.Sleep(1000);
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0111");
+                Microsoft.Win32.RegistryKey vidPid = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_1e84&Pid_0111");
 
-                if (key != null)
+                if (vidPid != null)
                 {
-                    string[] s = key.GetSubKeyNames();
+                    string[] vidPidName = vidPid.GetSubKeyNames();
                     // The first device instance under the USB key gives the port only when the
                     // detector reported none: it may be a stale one from another USB port.
                     if (com880 == "")
-                        using (Microsoft.Win32.RegistryKey parameters = key.OpenSubKey(s[0] + "\\Device Parameters"))
+                        using (Microsoft.Win32.RegistryKey parameters = vidPid.OpenSubKey(vidPidName[0] + "\\Device Parameters"))
                             com880 = parameters.GetValue("PortName").ToString();
-                    key.Close();
+                    vidPid.Close();
 
                     MtCon = new SerialLANTEBEXConnection();
                     MtCon.SerialDevice = com880;
                     if (MtCon.Open() == ConnectionError.NoError)
                     {
                         lantebex = MtCon.CreateCommand();
-                        string s2 = "VM-880";
-
-                        ctrlSyncMyLocator.SetConnectionName(s2 + " at " + com880, false);
+                        ctrlSyncMyLocator.SetConnectionName("VM-880 at " + com880, false);
 
                         // Revisions below 10100 mark emergency boot, which keeps the splash button
                         // disabled.
