@@ -114,7 +114,7 @@ namespace Zennotia.VM8x0
                 lantebex.SetAutoOff(iTemp);
 
             //Update Sound Volume
-            float fTemp = ((float)(trackBarVolume.Value)) / 100.0f;
+            float fTemp = trackBarVolume.Value / 100.0f;
             // The slider percent maps back to a fraction (75 becomes 0.75). It is written only if
             // it differs by more than 0.01, so float rounding does not cause a rewrite.
             if (Math.Abs(fTemp - lantebex.GetSoundVolume()) > 0.01f)

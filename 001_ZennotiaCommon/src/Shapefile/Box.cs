@@ -113,10 +113,10 @@ namespace Zennotia.Common.Shapefile
         /// </summary>
         public void WriteXY(BinaryWriter writer)
         {
-            writer.Write((double)XMin);
-            writer.Write((double)YMin);
-            writer.Write((double)XMax);
-            writer.Write((double)YMax);
+            writer.Write(XMin);
+            writer.Write(YMin);
+            writer.Write(XMax);
+            writer.Write(YMax);
         }
     }
 }

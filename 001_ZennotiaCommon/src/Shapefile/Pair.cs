@@ -31,8 +31,8 @@ namespace Zennotia.Common.Shapefile
 
         public void Write(BinaryWriter writer)
         {
-            writer.Write((double)X);
-            writer.Write((double)Y);
+            writer.Write(X);
+            writer.Write(Y);
         }
     }
 }

@@ -38,8 +38,8 @@ namespace Zennotia.Common.Shapefile
         public override void Write(BinaryWriter writer)
         {
             writer.Write((Int32)Type);
-            writer.Write((double)Location.X);
-            writer.Write((double)Location.Y);
+            writer.Write(Location.X);
+            writer.Write(Location.Y);
         }
 
         public override ShapeType GetShapeType()

@@ -68,12 +68,12 @@ namespace Zennotia.Common.Shapefile
             writer.Write((Int32)Type);
             Box bbox = GetBoundingBox();
             bbox.WriteXY(writer);
-            writer.Write((Int32)Parts.Count);
-            writer.Write((Int32)GetNumPoints());
+            writer.Write(Parts.Count);
+            writer.Write(GetNumPoints());
             int offset = 0;
             foreach (List<Pair> part in Parts)
             {
-                writer.Write((Int32)offset);
+                writer.Write(offset);
                 // The +1 counts the closing point appended in the loop below. The offsets must
                 // match GetNumPoints and the points actually written.
                 offset += part.Count + 1;
