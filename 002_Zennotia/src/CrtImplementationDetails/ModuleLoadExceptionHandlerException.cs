@@ -39,27 +39,27 @@ namespace CrtImplementationDetails
 
         public override string ToString()
         {
-            string str;
-            string str2;
+            string innerText;
+            string nestedText;
             if (base.InnerException != null)
             {
-                str = base.InnerException.ToString();
+                innerText = base.InnerException.ToString();
             }
             else
             {
-                str = string.Empty;
+                innerText = string.Empty;
             }
             if (this.NestedException != null)
             {
-                str2 = this.NestedException.ToString();
+                nestedText = this.NestedException.ToString();
             }
             else
             {
-                str2 = string.Empty;
+                nestedText = string.Empty;
             }
             // Every null part is replaced with an empty string, so the format always receives four
             // values. The output shows the primary and nested traces between the marker lines.
-            return string.Format(formatString, new object[] { base.GetType(), (base.Message != null) ? base.Message : string.Empty, (str != null) ? str : string.Empty, (str2 != null) ? str2 : string.Empty });
+            return string.Format(formatString, new object[] { base.GetType(), (base.Message != null) ? base.Message : string.Empty, (innerText != null) ? innerText : string.Empty, (nestedText != null) ? nestedText : string.Empty });
         }
 
         // Properties
